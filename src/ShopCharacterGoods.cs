@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Character shop entry; initCharacter has no effect yet.
+/// </summary>
+public class ShopCharacterGoods : MonoBehaviour
+{
+    [SerializeField]
+    GameDeclare.ECharacterType m_characterType = GameDeclare.ECharacterType.eNone;
+    [SerializeField]
+    Button m_btn;
+
+    public void initCharacter(bool isUsed)
+    {
+    }
+}
