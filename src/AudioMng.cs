@@ -88,7 +88,7 @@ public class AudioMng : MonoBehaviour {
     }
     public void toggleMainAudio(GameDeclare.ESoundState state)
     {
-        if (state == GameDeclare.ESoundState.e_1)
+        if (state == GameDeclare.ESoundState.e_open)
         {
             m_mainAudioSource.enabled = true;
             m_mainAudioSource.Play();
@@ -102,7 +102,7 @@ public class AudioMng : MonoBehaviour {
 
     public void toggleEffectAudio(GameDeclare.ESoundState state)
     {
-        if (state == GameDeclare.ESoundState.e_1)
+        if (state == GameDeclare.ESoundState.e_open)
         {
             m_isUseEffectAudio = true;
         }

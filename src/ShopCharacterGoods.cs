@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class ShopCharacterGoods : MonoBehaviour
 {
     [SerializeField]
-    GameDeclare.ECharacterType m_characterType = GameDeclare.ECharacterType.eNone;
+    GameDeclare.ECharacterType m_characterType = GameDeclare.ECharacterType.e_none;
     [SerializeField]
     Button m_btn;
 

@@ -93,11 +93,11 @@ public class ShopFoodItem : ShopGoodsItem
 	}
 
 	/// <summary>
-	/// Foods with access type e_ga_null cannot be switched from used back to owned.
+	/// Foods with access type e_ga_default cannot be switched from used back to owned.
 	/// </summary>
 	public override void used()
 	{
-		if (this.m_access_type == EnumGoodsAccess.e_ga_null)
+		if (this.m_access_type == EnumGoodsAccess.e_ga_default)
 		{
 			return;
 		}

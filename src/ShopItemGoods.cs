@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class ShopItemGoods : MonoBehaviour
 {
 	[SerializeField]
-	GameDeclare.EItemType m_itemType = GameDeclare.EItemType.eNone;
+	GameDeclare.EItemType m_itemType = GameDeclare.EItemType.e_none;
 	[SerializeField]
 	GameObject m_usedShowObj;
 	[SerializeField]
@@ -36,7 +36,7 @@ public class ShopItemGoods : MonoBehaviour
 	/// </summary>
 	public void initItemFunc(bool isUsed)
 	{
-		if (m_itemType == GameDeclare.EItemType.eNone)
+		if (m_itemType == GameDeclare.EItemType.e_none)
 		{
 			Debug.LogError("item type is none");
 			return;

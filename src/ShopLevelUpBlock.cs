@@ -17,8 +17,8 @@ public class ShopLevelUpBlock : MonoBehaviour
     int m_costValue;
     public void initUpgrade()
     {
-        // The eNone and e_while colours cannot be upgraded here.
-        if (m_blockType == GameDeclare.EDiscAndBlockColor.eNone || m_blockType == GameDeclare.EDiscAndBlockColor.e_while)
+        // The e_none and e_while colours cannot be upgraded here.
+        if (m_blockType == GameDeclare.EDiscAndBlockColor.e_none || m_blockType == GameDeclare.EDiscAndBlockColor.e_while)
         {
             Debug.LogError("m_blockType == EDiscAndBlockColor.e_none");
             return;

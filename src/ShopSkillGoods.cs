@@ -20,7 +20,7 @@ public class ShopSkillGoods : MonoBehaviour
     int m_costValue;
     public void initUpgrade()
     {
-        if(m_skillType == GameDeclare.ESkillColorType.eNone)
+        if(m_skillType == GameDeclare.ESkillColorType.e_none)
         {
             Debug.LogError("m_blockType == EDiscAndBlockColor.e_none");
             return;

@@ -297,3 +297,12 @@ namespace GameDeclare
 
     }
 }
+
+namespace GameDeclare
+{
+    public enum ELanguage
+    {
+        e_en = 0,
+        e_ch = 1,
+    }
+}
