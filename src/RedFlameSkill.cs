@@ -1,0 +1,6 @@
+/// <summary>
+/// Red critical hit: only its hurt effect shows here; BattleMng applies the damage multiplier.
+/// </summary>
+public class RedFlameSkill : DiscSkill
+{
+}
