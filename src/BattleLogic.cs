@@ -317,6 +317,7 @@ public class BattleLogic : MonoBehaviour {
         if (PlayerData.GetUnlockLevel() < level)
         {
             PlayerData.SetUnlockLevel(m_currentLevel);
+            UIMng.Instance.att_levelSelectPanel.setLevelSelBtn(m_currentLevel);
         }
         // Clearing the last configured level wraps the saved current level back to 0 and shows the
         // final victory screen instead of an ad choice.

@@ -23,10 +23,6 @@ public class OnHookManager : MonoBehaviour
         }
 
         Instance = this;
-
-        // This erases all saved prefs on every launch, including "Downline" and "UnlockLevel",
-        // before Start reads them.
-        PlayerPrefs.DeleteAll();
     }
 
     // Use this for initialization

@@ -241,19 +241,22 @@ public class UIMng : MonoBehaviour
     }
 
     /// <summary>
-    /// These teaching hooks are empty, so TeachingStage.end calling closeTeachingPanel does not
-    /// close anything.
+    /// These teaching hooks drive m_teachingPanel, so TeachingStage.end calling closeTeachingPanel
+    /// closes it.
     /// </summary>
     public void openTeachingPanel(int stage)
     {
+        m_teachingPanel.openPanel(stage);
     }
 
     public void closeTeachingPanel()
     {
+        m_teachingPanel.closePanel();
     }
 
     public void handleTeachingPanel()
     {
+        m_teachingPanel.handle();
     }
 
     public void openAdsPanel()
@@ -308,6 +311,9 @@ public class UIMng : MonoBehaviour
 
         // Sets the ad cooldown reference point to startup.
         GameGlobal.AdsCd = DateTime.Now;
+
+        // 读取保存的语言
+        GameGlobal.SetSysLan(PlayerData.GetCurrentLan());
     }
     // Start is called before the first frame update
     void Start()
