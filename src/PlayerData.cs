@@ -82,7 +82,8 @@ public static class PlayerData
     // The level being played, and the highest cleared level (-1 before any)
     public static int GetCurrentLevel() { return get("CurrentLevel"); }
     public static void SetCurrentLevel(int level) { set("CurrentLevel", level); }
-    public static int GetUnlockLevel() { return get("UnlockLevel", -1); }
+    // The key keeps the highest cleared level (-1 for none); the unlocked level is the one after it.
+    public static int GetUnlockLevel() { return get("UnlockLevel", -1) + 1; }
     public static void SetUnlockLevel(int level) { set("UnlockLevel", level); }
 
     // Items: count, and state 1 = selected for play
