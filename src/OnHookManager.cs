@@ -65,7 +65,7 @@ public class OnHookManager : MonoBehaviour
                 int curLevel = PlayerPrefs.GetInt("UnlockLevel", -1) + 1;
                 // The payout is level times ratio times capped minutes times the shop multiplier.
                 // For example, level 3, ratio 2, 60 minutes and multiplier 1.2 gives 432.
-                double money = curLevel * m_levelRatio * timeValue * (1 + GetShopAttireRatio());
+                double money = curLevel * m_levelRatio * timeValue * GetShopAttireRatio();
 
                 UIMng.Instance.openOnHookUI((int)money, now.ToString());
             }

@@ -17,6 +17,7 @@ public static class PurchasingFunc
             }
 
             PlayerData.changeCoinCount(v_cfg.m_purchaseCoins[index]);
+            ShopUIPanel.Instance.setCoinShow();
             MyUmeng.AnalyticsPay(v_cfg.m_purchasePrices[index], v_cfg.m_purchaseCoins[index]);
             MyAdjust.AnalyticsPay("coin_pack_" + index, v_cfg.m_purchasePrices[index], "USD");
         });
