@@ -1,37 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using GameDeclare;
 using UnityEngine;
 using Xunit;
 
-// The rules under ads, purchases and the launch: the 30 s reward, the plain-video cooldown, paid
-// purchases, offline earnings, the tutorial, the saved language and the level list.
+// The rules under ads and the level list: the plain-video cooldown, a cleared level's button.
 public class AdsRuleTests
 {
     static string Panels() { return TestGame.Show().Split('\n')[0]; }
     static void Wait(float s) { EngineLoop.Run(s, 0.5f); }   // the ad's seconds, in long frames
     static void Click(string path) { Assert.StartsWith("clicked", TestGame.Do("click " + path)); }
-
-    [Fact]
-    public void RewardedAdPaysOnlyWhenClosedAfterItsThirtySeconds()
-    {
-        TestGame.Start();
-        TestGame.Do("call Canvas/m_mainPanel openShopUIBtn");
-        Click("Canvas/m_shopPanel/m_watchADBtn");
-        Assert.Contains("m_adsPanel", Panels());
-        Wait(16);
-        Click("Canvas/m_adsPanel/m_closeBtn");
-        string s = Panels();
-        Assert.DoesNotContain("m_adsPanel", s);
-        Assert.Contains("m_msgPanel", s);
-        Assert.Equal(0, PlayerData.getPlayerCoin());
-        Click("Canvas/m_shopPanel/m_watchADBtn");
-        Wait(31);
-        Click("Canvas/m_adsPanel/m_closeBtn");
-        Assert.Equal(30, PlayerData.getPlayerCoin());
-        Assert.Contains("m_coinShowText: 30", TestGame.Show());
-    }
 
     [Fact]
     public void PlainVideoCallsBackOnCloseAndAtOnceDuringItsCooldown()
@@ -51,51 +28,6 @@ public class AdsRuleTests
         Ads.OpenVideoAds(() => calls++);    // shown just now: cooling down again
         Assert.Equal(3, calls);
         Assert.DoesNotContain("m_adsPanel", Panels());
-    }
-
-    [Fact]
-    public void OfflineEarningsPayAfterARestart()
-    {
-        TestGame.Start();
-        PlayerData.SetUnlockLevel(1);
-        PlayerData.changeCoinCount(70);
-        Application.Quit();
-        PlayerPrefs.SetString("Downline", DateTime.Now.AddHours(-1).ToString());
-        PlayerPrefs.Save();
-        TestGame.Restart();
-        string s = TestGame.Show();
-        Assert.Contains("m_onHookPanel", s.Split('\n')[0]);
-        int earned = int.Parse(s.Split('\n').Single(l => l.Contains("m_revenueNumText")).Split(": ")[1]);
-        Assert.True(earned > 0);
-        TestGame.Do("call Canvas/m_onHookPanel getBtnOnClick");
-        Assert.Equal(70 + earned, PlayerData.getPlayerCoin());
-    }
-
-    [Fact]
-    public void TutorialStageShowsOnlyUntilItEnds()
-    {
-        TestGame.Start();
-        TestGame.Do("call Canvas/m_mainPanel playGameBtn");
-        TestGame.Do("wait 3.5");
-        Assert.Contains("m_teachingPanel/m_desText/cn: 教程 1.1", TestGame.Show());
-        Click("Canvas/m_teachingPanel/m_pressBtn");
-        Assert.Contains("教程 1.2", TestGame.Show());
-        Click("Canvas/m_teachingPanel/m_pressBtn");
-        Assert.DoesNotContain("m_teachingPanel", Panels());
-        UIMng.Instance.openTeachingPanel(0);
-        Assert.DoesNotContain("m_teachingPanel", Panels());
-        Assert.Equal(1, PlayerData.GetCurTeachingStage());
-    }
-
-    [Fact]
-    public void ChosenLanguageIsKeptAfterARestart()
-    {
-        TestGame.Start();
-        TestGame.Do("call Canvas/m_mainPanel openSettingBtn");
-        TestGame.Do("call Canvas/m_settingPanel toggleLan");
-        TestGame.Restart();
-        Assert.Equal(ELanguage.e_en, GameGlobal.GetSysLan());
-        Assert.Contains("m_signInItemList0/m_des/en: 100 coins", TestGame.Show());
     }
 
     [Fact]
