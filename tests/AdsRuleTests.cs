@@ -6,7 +6,6 @@ using Xunit;
 // The rules under ads and the level list: the plain-video cooldown, a cleared level's button.
 public class AdsRuleTests
 {
-    static string Panels() { return TestGame.Show().Split('\n')[0]; }
     static void Wait(float s) { EngineLoop.Run(s, 0.5f); }   // the ad's seconds, in long frames
     static void Click(string path) { Assert.StartsWith("clicked", TestGame.Do("click " + path)); }
 
@@ -17,17 +16,17 @@ public class AdsRuleTests
         int calls = 0;
         Ads.OpenVideoAds(() => calls++);    // the cooldown runs from the launch
         Assert.Equal(1, calls);
-        Assert.DoesNotContain("m_adsPanel", Panels());
+        Assert.DoesNotContain("m_adsPanel", TestGame.Panels());
         GameGlobal.AdsCd = DateTime.Now.AddMinutes(-2);
         Ads.OpenVideoAds(() => calls++);
-        Assert.Contains("m_adsPanel", Panels());
+        Assert.Contains("m_adsPanel", TestGame.Panels());
         Wait(16);
         Assert.Equal(1, calls);
         Click("Canvas/m_adsPanel/m_closeBtn");
         Assert.Equal(2, calls);
         Ads.OpenVideoAds(() => calls++);    // shown just now: cooling down again
         Assert.Equal(3, calls);
-        Assert.DoesNotContain("m_adsPanel", Panels());
+        Assert.DoesNotContain("m_adsPanel", TestGame.Panels());
     }
 
     [Fact]
@@ -44,8 +43,8 @@ public class AdsRuleTests
         Assert.DoesNotContain(btn, s);
         TestGame.Do("call Canvas/m_levelSelectPanel closePanel");
         Click("Canvas/m_gamePausePanel/m_closeBtn");       // play on
-        var plates = (List<Disc>)GameScene.Get(BattleMng.Instance, "m_genDiscList");
-        for (int i = 0; i < 40 && !Panels().Contains("m_gameEndPanel"); i++)
+        var plates = TestGame.Plates;
+        for (int i = 0; i < 40 && !TestGame.Panels().Contains("m_gameEndPanel"); i++)
         {
             TestGame.Do("wait 0.5");
             foreach (Disc d in plates.ToArray()) d.changeHp(d.att_hp);

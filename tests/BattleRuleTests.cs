@@ -14,7 +14,7 @@ public class BattleRuleTests
         PlayerData.SetCurrentLevel(1);
         TestGame.Do("call Canvas/m_mainPanel playGameBtn");
         TestGame.Do("wait " + wait);
-        return (List<Disc>)GameScene.Get(BattleMng.Instance, "m_genDiscList");
+        return TestGame.Plates;
     }
 
     // A skill bullet landing on d, its skill armed on d as BattleMng arms it when it fires.

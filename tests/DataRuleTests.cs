@@ -25,19 +25,18 @@ public class DataRuleTests
         TestGame.Restart();
     }
 
-    static string Panels() { return TestGame.Show().Split('\n')[0]; }
 
     [Fact]
     public void SignInMovesOnEachNewDayAndStartsANewRoundAfterDaySeven()
     {
         TestGame.Start();
-        Assert.Contains("m_signInPanel", Panels());
+        Assert.Contains("m_signInPanel", TestGame.Panels());
         Assert.Equal("2000000", Days());
         Claim();
         Assert.Equal(100, PlayerData.getPlayerCoin());
         TestGame.Restart();                 // the same day: nothing more to claim
         Assert.Equal("1000000", Days());
-        Assert.DoesNotContain("m_signInPanel", Panels());
+        Assert.DoesNotContain("m_signInPanel", TestGame.Panels());
         NextDay();                          // day 2, left unclaimed
         Assert.Equal("1200000", Days());
         NextDay();                          // day 3: day 2 stays locked
@@ -81,7 +80,7 @@ public class DataRuleTests
 
         TestGame.Do("call Canvas/m_mainPanel playGameBtn");
         TestGame.Do("wait 3.5");
-        Disc d = ((List<Disc>)GameScene.Get(BattleMng.Instance, "m_genDiscList")).First();
+        Disc d = TestGame.Plates.First();
         Assert.Equal(EFoodGeneralAndBoss.e_mian, d.att_foodType);
         d.changeHp(d.att_hp);               // the plate is shot down
         Assert.Equal(GameCfgInst.Instance.m_levelCfgList[0].m_discCoinValue + 3, PlayerData.getPlayerCoin());

@@ -267,7 +267,7 @@ public class JobTestsMore
         TestGame.Do("call Canvas openAllSuccessUI");
         Assert.True(On("m_gameFinishPanel/m_allRightObj") && !On("m_gameFinishPanel/m_uaualObj"));
         TestGame.Do("call Canvas/m_gameFinishPanel backToMainUI");
-        Assert.Equal("m_battleUIPanel, m_mainPanel, m_signInPanel, BattleLogic", TestGame.Show().Split('\n')[0].Substring(8));
+        Assert.Equal("m_battleUIPanel, m_mainPanel, m_signInPanel, BattleLogic", TestGame.Panels().Substring(8));
     }
 
     [Fact]

@@ -10,7 +10,6 @@ public class JobTestsPlay
 {
     const string Play = "call Canvas/m_mainPanel playGameBtn";
     const string Win0 = "Canvas/m_gameEndPanel/m_victoryPanel_noads/";
-    static List<Disc> Plates { get { return (List<Disc>)GameScene.Get(BattleMng.Instance, "m_genDiscList"); } }
     static Block At(int x, int y) { return GameMap.Instance.getGrid(x, y).getOnSurfaceBlock(); }
     static bool On(string path) { return UIMng.Instance.transform.Find(path).gameObject.activeInHierarchy; }
 
@@ -45,7 +44,7 @@ public class JobTestsPlay
         TestGame.Do(Play);
         for (int i = 0; i < 30 && !On("m_gameEndPanel"); i++)
         {
-            Disc d = Plates.Find(p => !p.getIsWillDead());
+            Disc d = TestGame.Plates.Find(p => !p.getIsWillDead());
             if (d != null) Three("RBYGPW"[(int)d.getDiscColor() - 1]);
             TestGame.Do("wait 1");
         }
@@ -112,7 +111,7 @@ public class JobTestsPlay
         Begin();
         TestGame.Do(Play);
         TestGame.Do("wait 2.5");
-        Disc first = Assert.Single(Plates);
+        Disc first = Assert.Single(TestGame.Plates);
         // Two red blocks do not match.
         Paint(4, "RRB");
         Paint(3, "YY");
@@ -170,7 +169,7 @@ public class JobTestsPlay
         PlayerData.SetSkillLevel(ESkillColorType.e_blueFreezeSkill, 4);   // top level: 40 % chance, speed x 0.3
         TestGame.Do(Play);
         TestGame.Do("wait 2.5");
-        Disc d = Assert.Single(Plates);
+        Disc d = Assert.Single(TestGame.Plates);
         d.att_discColor = EDiscAndBlockColor.e_red;
         UnityEngine.Random.InitState(3);   // the chance roll comes out under 40
         Three('B');
@@ -215,21 +214,21 @@ public class JobTestsPlay
         TestGame.Do("wait 2.5");
         TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
         Assert.True(On("m_gamePausePanel"));
-        float x = Plates[0].transform.position.x;
+        float x = TestGame.Plates[0].transform.position.x;
         TestGame.Do("wait 1");
-        Assert.Equal(x, Plates[0].transform.position.x);
+        Assert.Equal(x, TestGame.Plates[0].transform.position.x);
         TestGame.Do("click Canvas/m_gamePausePanel/m_soundMainBtn");
         Assert.Equal(ESoundState.e_close, PlayerData.getSoundSetting());
         Assert.False(AudioMng.Instance.m_mainAudioSource.isPlaying);
         TestGame.Do("click Canvas/m_gamePausePanel/m_closeBtn");
         TestGame.Do("wait 1.1");
         Assert.False(On("m_gamePausePanel"));
-        Assert.True(Plates[0].transform.position.x > x);
+        Assert.True(TestGame.Plates[0].transform.position.x > x);
         TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
         TestGame.Do("click Canvas/m_gamePausePanel/m_rePlayBtn");
-        Assert.Empty(Plates);
+        Assert.Empty(TestGame.Plates);
         TestGame.Do("wait 2");
-        Assert.Single(Plates);
+        Assert.Single(TestGame.Plates);
         TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
         TestGame.Do("click Canvas/m_gamePausePanel/m_backMainBtn");
         TestGame.Do("wait 1.1");

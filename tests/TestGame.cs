@@ -1,5 +1,6 @@
 // Builds the host's GameScene in a temporary saved-data folder and drives it as a player would.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -48,4 +49,10 @@ public static class TestGame
     }
 
     public static string Show() { return Do("show"); }
+
+    // The first line of show: the active panels.
+    public static string Panels() { return Show().Split('\n')[0]; }
+
+    // The plates on the track.
+    public static List<Disc> Plates { get { return (List<Disc>)GameScene.Get(BattleMng.Instance, "m_genDiscList"); } }
 }
