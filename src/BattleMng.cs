@@ -234,6 +234,12 @@ public class BattleMng : MonoBehaviour {
         {
             BattleLogic.Instance.levelFinishFail();
         }
+        else if (m_currentPassDiscCount < totalCount && m_genDiscCount == GameCfgInst.Instance.m_levelCfgList[m_currentLevelID].m_discCount &&
+            m_genDiscList.Count == 0)
+        {
+            // The last plate slipped under the limit: the level is won, as on the last kill.
+            BattleLogic.Instance.levelFinishSuccess();
+        }
     }
 
     public void genClusterBulletItem(List<ColorBlock> matchColorBlockList) {
@@ -410,7 +416,7 @@ public class BattleMng : MonoBehaviour {
         if (!m_genDiscList.Contains(disc)) return;
         m_genDiscList.Remove(disc);
         // A win needs three things together: the kill flag, every plate already spawned, and none
-        // left on the field. Plates removed without the flag never end the level.
+        // left on the field. Plates removed without the flag end it in letDiscSlipFunc.
         if (b && m_genDiscCount == GameCfgInst.Instance.m_levelCfgList[m_currentLevelID].m_discCount &&
             m_genDiscList.Count == 0)
         {
@@ -1065,10 +1071,11 @@ public class BattleMng : MonoBehaviour {
         Disc.att_isPause = true;
 
         float duration = GameCfgInst.Instance.m_shopGoodsCfg.m_itemEffectTimeList[(int) type];
-        // After the item duration, the three managers resume and plates move again. Plate
-        // generation is not paused here.
+        // After the item duration, the three managers resume and plates move again, unless the
+        // game was paused or finished meanwhile. Plate generation is not paused here.
         TimerManager.Instance.AddTimer(duration, false, 0, param =>
         {
+            if (GameLogicalCenter.m_paused) return;
             ItemMng.Instance.continueRun();
             BlockMng.Instance.continueRun();
             MatchMng.Instance.continueRun();

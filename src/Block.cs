@@ -39,7 +39,7 @@ public class Block : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (att_isPause || m_blockState != EBlockState.e_move)
+        if (att_isPause || m_blockState != EBlockState.e_move || m_targetGrid == null)
         {
             return;
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Flies to its plate; on arrival it damages it, shows the hurt effect and starts the skill it
-/// carries. Gone on a hit, when the plate is gone, or after the bullet's live time.
+/// carries. Gone on a hit, when the plate is gone or dead, or after the bullet's live time.
 /// </summary>
 public class Bullet : MonoBehaviour
 {
@@ -35,7 +35,8 @@ public class Bullet : MonoBehaviour
     {
         if (att_isPause) return;
         m_liveTime += Time.deltaTime;
-        if (m_target == null || m_liveTime > GameCfgInst.Instance.m_battleCfg.m_bulletMaxLiveTime)
+        // A plate killed earlier this frame is gone too (Disc.changeHp counts health below 1 as dead).
+        if (m_target == null || m_target.att_hp < 1.0f || m_liveTime > GameCfgInst.Instance.m_battleCfg.m_bulletMaxLiveTime)
         {
             Destroy(gameObject);
             return;

@@ -32,7 +32,6 @@ public class GameLogicalCenter : MonoBehaviour
         DiscPath.Instance.init();
         BlockMng.Instance.initColorBlocksOnMap();
         MatchMng.Instance.startRun();
-        // ItemMng is started here but is never paused or resumed by gamePause or gameContinue.
         ItemMng.Instance.startRun();
         BattleMng.Instance.startRun();
 
@@ -50,6 +49,7 @@ public class GameLogicalCenter : MonoBehaviour
         PlayerCtrl.Instance.pauseRun();
         BlockMng.Instance.pauseRun();
         MatchMng.Instance.pauseRun();
+        ItemMng.Instance.pauseRun();
         BattleMng.Instance.pauseRun();
 
         pauseParticle();
@@ -65,6 +65,7 @@ public class GameLogicalCenter : MonoBehaviour
         PlayerCtrl.Instance.continueRun();
         BlockMng.Instance.continueRun();
         MatchMng.Instance.continueRun();
+        ItemMng.Instance.continueRun();
         BattleMng.Instance.continueRun();
 
         continueParticle();

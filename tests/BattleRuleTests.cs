@@ -105,14 +105,28 @@ public class BattleRuleTests
     }
 
     [Fact]
-    public void BulletDiesWhenItsPlateIsGone()
+    public void BulletDiesWhenItsPlateIsGoneOrDeadAndAPlatePaysOnce()
     {
         Disc d = Play(2)[0];
         Bullet b = BattleMng.Instance.genOneBulletPrefab(d, new Vector3(0, -3, 0), 1, EDiscAndBlockColor.e_red);
-        d.changeHp(5);
+        // Two bullets land in one frame: the first kills the plate, the second finds it dead.
+        for (int i = 0; i < 2; i++) BattleMng.Instance.genOneBulletPrefab(d, d.transform.position, 5, EDiscAndBlockColor.e_red);
         TestGame.Do("wait 0.03");
         Assert.True(d == null && b != null);
+        Assert.Equal(5, PlayerData.getPlayerCoin());
         TestGame.Do("wait 0.03");
         Assert.True(b == null);
+    }
+
+    [Fact]
+    public void LastPlateSlippingUnderTheLimitWinsTheLevel()
+    {
+        List<Disc> ds = new List<Disc>(Play(14));
+        Assert.Equal(5, ds.Count);
+        for (int i = 0; i < 4; i++) ds[i].changeHp(5);
+        TestGame.Do("wait 30");
+        string s = TestGame.Show();
+        Assert.Contains("slipped: 1/5", s);
+        Assert.Contains("m_gameEndPanel/m_victoryPanel_noads/m_rewardText: 20", s);
     }
 }

@@ -90,4 +90,32 @@ public class BoardRuleTests
             string.Concat(Enumerable.Range(0, 5).Select(x => GameMap.Instance.getGrid(x, y).getOnSurfaceBlock() == null ? 'x' : '.'))));
         Assert.Equal("xxx../xxxx./xxx../.x.../.....", taken);
     }
+
+    [Fact]
+    public void PauseHoldsItemsAndAnItemsHoldAndReplayWhileBlocksFallStartsClean()
+    {
+        Play("RRRBB", "YBYYY", "RYRBR", "BRBRB", "YYYBR");
+        PlayerData.SetSelectionItem(EItemType.e_dansehuli, 1);
+        TestGame.Do("tap 0 0");
+        TestGame.Do("wait 0.05");   // the blocks above fall
+        TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
+        Assert.DoesNotContain("Exception", TestGame.Do("click Canvas/m_gamePausePanel/m_rePlayBtn"));
+        // The replay brings the single-colour item (16 s); its timer waits while paused.
+        TestGame.Do("wait 1.1");
+        TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
+        TestGame.Do("wait 30");
+        Assert.DoesNotContain(GameMap.Instance.getAllGrids(), g => g.getOnSurfaceBlock() is DanseHuItem);
+        TestGame.Do("click Canvas/m_gamePausePanel/m_closeBtn");
+        TestGame.Do("wait 16.1");
+        int n = Enumerable.Range(0, 25).Single(i => GameMap.Instance.getGrid(i % 5, i / 5).getOnSurfaceBlock() is DanseHuItem);
+        TestGame.Do("tap " + n % 5 + " " + n / 5);
+        // Paused during the item's 2 s hold: the plates stay until close.
+        TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
+        float x = TestGame.Plates[0].transform.position.x;
+        TestGame.Do("wait 5");
+        Assert.Equal(x, TestGame.Plates[0].transform.position.x);
+        TestGame.Do("click Canvas/m_gamePausePanel/m_closeBtn");
+        TestGame.Do("wait 1");
+        Assert.True(TestGame.Plates[0].transform.position.x > x);
+    }
 }
