@@ -33,7 +33,7 @@ if (!EngineLoop.HasQuit) Application.Quit();
 /// </summary>
 public static class Commands
 {
-    const string Usage = "commands: click PATH | call PATH METHOD [ARG...] | tap COL ROW | key escape | focus off|on | wait SECONDS | show | quit";
+    const string Usage = "commands: click PATH | call PATH METHOD [ARG...] | tap COL ROW | drag FINGERS PIXELS | key escape | focus off|on | wait SECONDS | show | quit";
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     public static string Exec(string line)
@@ -59,8 +59,7 @@ public static class Commands
                 Selectable s = Find(a[1])?.GetComponent<Selectable>();
                 if (s == null) return "no button or toggle at " + a[1];
                 if (!s.isActiveAndEnabled || !s.interactable) return a[1] + " is not clickable now";
-                if (s is Toggle t) t.Click(); else ((Button)s).Click();
-                EngineLoop.Step();
+                EngineLoop.Step(input: () => { if (s is Toggle t) t.Click(); else ((Button)s).Click(); });
                 return "clicked " + a[1];
             case "call" when a.Length >= 3:
                 Transform o = Find(a[1]);
@@ -70,7 +69,8 @@ public static class Commands
                 {
                     MethodInfo m = mb.GetType().GetMethods(All).FirstOrDefault(x => x.Name == a[2] && x.GetParameters().Length == args.Length);
                     if (m == null) continue;
-                    object res = m.Invoke(mb, m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
+                    object res = m.Invoke(mb, m.GetParameters().Select((p, i) => args[i] == "null" && !p.ParameterType.IsValueType ? null
+                        : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
                         : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
                     EngineLoop.Step();
                     return "called " + mb.GetType().Name + "." + m.Name + (m.ReturnType == typeof(void) ? "" : " = " + res);
@@ -83,6 +83,17 @@ public static class Commands
                 Input.SimulateMouseDown(PlayerCtrl.Instance.m_cam.WorldToScreenPoint((b != null ? b.transform : g.transform).position));
                 EngineLoop.Step();
                 return "tapped " + a[1] + " " + a[2];
+            case "drag" when a.Length == 3:
+                // N fingers go down, move DY pixels up over three frames and lift, as LogScrollView reads touches.
+                int n = int.Parse(a[1]);
+                float dy = float.Parse(a[2], CultureInfo.InvariantCulture);
+                for (int step = 0; step <= 4; step++)
+                {
+                    Input.SimulateTouches(Enumerable.Range(0, n).Select(f => new Touch { fingerId = f, position = new Vector2(Screen.width * (f + 1) / (n + 1),
+                        Screen.height / 4 + dy * Math.Min(step, 3) / 3), phase = step == 0 ? TouchPhase.Began : step == 4 ? TouchPhase.Ended : TouchPhase.Moved }).ToArray());
+                    EngineLoop.Step();
+                }
+                return "dragged " + n + " fingers by " + a[2];
             case "key" when a.Length == 2 && a[1] == "escape":
                 Input.SimulateKeyDown(KeyCode.Escape);
                 EngineLoop.Step();

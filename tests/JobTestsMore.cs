@@ -90,7 +90,7 @@ public class JobTestsMore
             TestGame.Do("click " + w + "ShopSkinGoods_" + g + "/m_toggle");
         }
         w += "ShopSkipLevelGoods_e_skip10";
-        UI("ShopWidgets/ShopSkipLevelGoods_e_skip10").GetComponent<ShopSkipLevelGoods>().initSkipLevel(null);
+        TestGame.Do("call " + w + " initSkipLevel null");
         TestGame.Do("click " + w + "/m_btn");
         string s = TestGame.Show();
         Assert.Contains("ShopLevelUpBlock_e_red/m_currentLevelText: 2", s);
@@ -278,12 +278,7 @@ public class JobTestsMore
         Transform view = GameScene.Roots.Last(r => r.name == "LogScrollView").transform.Find("m_logScrollView");
         for (int open = 1; open >= 0; open--)
         {
-            for (int step = 0; step < 2; step++)
-            {
-                Input.SimulateTouches(Enumerable.Range(0, 3).Select(f => new Touch { fingerId = f, phase = step == 0 ? TouchPhase.Began : TouchPhase.Moved,
-                    position = new Vector2(100 * f, 100 + step * (Screen.height / 3 + 1)) }).ToArray());
-                EngineLoop.Step();
-            }
+            TestGame.Do("drag 3 " + (Screen.height / 3 + 1));
             Assert.Equal(open == 1, view.gameObject.activeSelf);
             if (open == 0) break;
             Debug.Log("probe log");

@@ -46,7 +46,8 @@ public class JobTestsPlay
         {
             Disc d = TestGame.Plates.Find(p => !p.getIsWillDead());
             if (d != null) Three("RBYGPW"[(int)d.getDiscColor() - 1]);
-            TestGame.Do("wait 1");
+            // Frame by frame, so the next click lands on the frame after the victory screen opens.
+            for (int f = 0; f < 30 && !On("m_gameEndPanel"); f++) TestGame.Do("wait 0.03");
         }
         Assert.True(On("m_gameEndPanel/m_victoryPanel_noads"));
     }
@@ -150,7 +151,7 @@ public class JobTestsPlay
         Assert.Contains("m_failPanel/m_failAds_Text: +30", s);
         Assert.Contains(fail + "m_homeBtn", s);
         TestGame.Do("click " + fail + "m_adsBtn");
-        TestGame.Do("wait 30");
+        TestGame.Do("wait 30.1");
         TestGame.Do("click Canvas/m_adsPanel/m_closeBtn");
         Assert.Equal(30, PlayerData.getPlayerCoin());
         TestGame.Do("click " + fail + "m_againBtn");
@@ -324,7 +325,7 @@ public class JobTestsPlay
         Assert.Equal(ECharacterType.e_man + 1, PlayerData.GetCurrentCharacterType());
         Assert.Equal(ESkipGoodsState.e_own, PlayerData.GetCharacterState(ECharacterType.e_man));
         TestGame.Do("click Canvas/m_shopPanel/m_watchADBtn");
-        TestGame.Do("wait 30");
+        TestGame.Do("wait 30.1");
         TestGame.Do("click Canvas/m_adsPanel/m_closeBtn");
         Assert.Contains("m_shopPanel/m_coinShowText: 130", TestGame.Show());
         TestGame.Do("click Canvas/m_shopPanel/m_closeBtn");

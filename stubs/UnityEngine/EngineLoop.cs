@@ -48,7 +48,8 @@ namespace UnityEngine
             while (Time.s_time < end && !HasQuit) Step(dt);
         }
 
-        public static void Step(float dt = 1f / 30f)
+        // input: the host's UI event (a click), handled after the pending Starts as Unity's event system does.
+        public static void Step(float dt = 1f / 30f, Action input = null)
         {
             if (HasQuit) return;
             s_frame++;
@@ -56,6 +57,7 @@ namespace UnityEngine
             Time.deltaTime = dt;
             Input.BeginFrame();
             foreach (var mb in Live()) if (!mb.m_started && mb.isActiveAndEnabled) { mb.m_started = true; StartOf(mb); }
+            input?.Invoke();
             foreach (var mb in Live()) if (mb.m_started && mb.isActiveAndEnabled) mb.Send("Update");
             RunCoroutines();
             for (s_fixedAcc += dt; s_fixedAcc >= Time.fixedDeltaTime - 1e-6; s_fixedAcc -= Time.fixedDeltaTime)
