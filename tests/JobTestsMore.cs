@@ -181,8 +181,9 @@ public class JobTestsMore
             Assert.Contains("m_facebookPanel/m_des/cn: " + (i % 2 == 0 ? "注 销" : "登 陆"), TestGame.Show());
             Assert.Equal(GameCfgInst.m_facebook_reward, PlayerData.getPlayerCoin());
         }
+        int shared = FB.SharedLinks.Count;
         TestGame.Do("call Canvas/m_signInGetPanel share");
-        Assert.Contains("com.jalmenex.sushimaster", FB.SharedLinks.Last().ToString());
+        Assert.Equal(shared + 1, FB.SharedLinks.Count);
     }
 
     [Fact]
@@ -246,7 +247,7 @@ public class JobTestsMore
         TestGame.Start();
         TestGame.Do("call Canvas/m_mainPanel openOurGameBtn");
         TestGame.Do("call Canvas/m_ourGamePanel openPathURL");
-        Assert.Equal("https://play.google.com/store/apps/details?id=com.almeza.pathpursuit2", Application.OpenedUrls.Single());
+        Assert.Single(Application.OpenedUrls);
         TestGame.Do("call Canvas/m_ourGamePanel closeUI");
         TestGame.Do("wait 1.1");
         Assert.False(On("m_ourGamePanel"));

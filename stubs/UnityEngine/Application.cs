@@ -26,10 +26,8 @@ namespace UnityEngine
         public static void OpenURL(string url) => OpenedUrls.Add(url);
         public static void Quit() => EngineLoop.Quit();
 
-        static readonly bool s_print = Environment.GetEnvironmentVariable("UNITY_STUB_LOG") == "1";
         internal static void Log(string msg, string trace, LogType type)
         {
-            if (s_print) Console.WriteLine(type + ": " + msg + (type == LogType.Exception ? "\n" + trace : ""));
             logMessageReceivedThreaded?.Invoke(msg, trace ?? new System.Diagnostics.StackTrace(2, false).ToString(), type);
         }
         internal static void ResetStatics()
@@ -83,9 +81,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Del(key).Ints[key] = value;
         public static void SetFloat(string key, float value) => Del(key).Floats[key] = value;
         public static void SetString(string key, string value) => Del(key).Strings[key] = value;
-        public static bool HasKey(string key) => D.Ints.ContainsKey(key) || D.Floats.ContainsKey(key) || D.Strings.ContainsKey(key);
-        public static void DeleteKey(string key) => Del(key);
-        public static void DeleteAll() { D.Ints.Clear(); D.Floats.Clear(); D.Strings.Clear(); }
         public static void Save() { var d = D; File.WriteAllText(s_file, JsonSerializer.Serialize(d, s_opts)); }
     }
 

@@ -136,7 +136,7 @@ namespace UnityEngine
             if (s_pendingScene is { } ps)
             {
                 s_pendingScene = null;
-                foreach (var g in s_objects.Where(g => g.transform.m_parent == null && !g.transform.Root().gameObject.m_keep).ToArray()) DestroyNow(g);
+                foreach (var g in s_objects.Where(g => g.transform.m_parent == null).ToArray()) DestroyNow(g);
                 Build(ps.name);
                 ps.op.isDone = true;
             }

@@ -9,7 +9,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         [NonSerialized] internal List<Component> m_comps = new();
-        [NonSerialized] internal bool m_activeSelf = true, m_keep;
+        [NonSerialized] internal bool m_activeSelf = true;
         public int layer;
 
         public GameObject() : this("New Game Object") { }
@@ -101,13 +101,11 @@ namespace UnityEngine
         [NonSerialized] internal List<Transform> m_children = new();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent { get => m_parent; set => SetParent(value); }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
-        internal Transform Root() => m_parent == null ? this : m_parent.Root();
         internal Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
 
         public Vector3 position
@@ -115,7 +113,6 @@ namespace UnityEngine
             get => m_parent == null ? localPosition : m_parent.position + Vector3.Scale(m_parent.lossyScale, localPosition);
             set => localPosition = m_parent == null ? value : Div(value - m_parent.position, m_parent.lossyScale);
         }
-        public Quaternion rotation { get => localRotation; set => localRotation = value; }
         static Vector3 Div(Vector3 a, Vector3 b) => new(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -167,7 +164,7 @@ namespace UnityEngine
         // Turns a GameObject's plain Transform into a RectTransform in place, as UI components do.
         internal static RectTransform Replace(Transform t)
         {
-            var r = new RectTransform { m_go = t.m_go, localPosition = t.localPosition, localScale = t.localScale, localRotation = t.localRotation };
+            var r = new RectTransform { m_go = t.m_go, localPosition = t.localPosition, localScale = t.localScale };
             t.m_go.m_comps[0] = r;
             if (t.m_parent != null) t.m_parent.m_children[t.m_parent.m_children.IndexOf(t)] = r;
             r.m_parent = t.m_parent;

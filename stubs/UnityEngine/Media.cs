@@ -17,7 +17,6 @@ namespace UnityEngine
             m_start = Time.s_time - normalizedTime;
         }
         public void SetBool(string name, bool value) => m_bools[name] = value;
-        public bool GetBool(string name) => m_bools.TryGetValue(name, out bool b) && b;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new(m_state, (float)(Time.s_time - m_start));
     }
 

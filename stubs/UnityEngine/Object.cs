@@ -29,25 +29,16 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object obj, float t = 0f) { if (obj is not null) EngineLoop.QueueDestroy(obj, t); }
-        public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).transform.Root().gameObject.m_keep = true;
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
             EngineLoop.s_objects.Where(g => !g.m_destroyed && g.activeInHierarchy)
                 .SelectMany(g => g.m_comps.Prepend<Object>(g).OfType<T>()).ToArray();
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
-        {
-            T c = Clone(original, parent, true, position);
-            (c as GameObject ?? (c as Component).gameObject).transform.rotation = rotation;
-            return c;
-        }
+        public static T Instantiate<T>(T original) where T : Object => Clone(original);
 
         // Clones the whole hierarchy of the original's GameObject with every component and field value;
         // references into the cloned hierarchy are remapped to the clones.
-        static T Clone<T>(T original, Transform parent, bool worldStays, Vector3? pos) where T : Object
+        static T Clone<T>(T original) where T : Object
         {
             GameObject src = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -55,10 +46,7 @@ namespace UnityEngine
             foreach (var kv in map)
                 if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
             root.name = src.name + "(Clone)";
-            Transform t = root.transform;
-            Vector3 world = pos ?? src.transform.position;
-            if (parent != null) t.Attach(parent);
-            if (parent == null || worldStays) t.position = world;
+            root.transform.position = src.transform.position;
             Register(root);
             if (root.activeInHierarchy) root.Propagate(true);
             return (T)map[original];

@@ -8,36 +8,21 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true, isTrigger;
-        // World-space centre and half extents (boxes) or radius (spheres).
-        internal virtual (Vector3 c, Vector3 h, float r) Shape() => default;
+        // World-space centre and half extents.
+        internal virtual (Vector3 c, Vector3 h) Shape() => default;
 
         internal bool Overlaps(Collider o)
         {
-            var (a, ah, ar) = Shape();
-            var (b, bh, br) = o.Shape();
-            if (ar > 0 && br > 0) return (a - b).magnitude < ar + br;
-            if (ar > 0 || br > 0)
-            {
-                var (sc, r, bc, bhh) = ar > 0 ? (a, ar, b, bh) : (b, br, a, ah);
-                Vector3 q = new(Mathf.Clamp(sc.x, bc.x - bhh.x, bc.x + bhh.x), Mathf.Clamp(sc.y, bc.y - bhh.y, bc.y + bhh.y), Mathf.Clamp(sc.z, bc.z - bhh.z, bc.z + bhh.z));
-                return (q - sc).magnitude < r;
-            }
+            var (a, ah) = Shape();
+            var (b, bh) = o.Shape();
             return Math.Abs(a.x - b.x) < ah.x + bh.x && Math.Abs(a.y - b.y) < ah.y + bh.y && Math.Abs(a.z - b.z) < ah.z + bh.z;
         }
 
         // Distance along the ray to the first hit, or -1.
         internal float Hit(Ray ray)
         {
-            var (c, h, r) = Shape();
+            var (c, h) = Shape();
             Vector3 o = ray.origin, d = ray.direction;
-            if (r > 0)
-            {
-                Vector3 m = o - c;
-                float bq = Vector3.Dot(m, d), cq = Vector3.Dot(m, m) - r * r, disc = bq * bq - cq;
-                if (disc < 0) return -1;
-                float t = -bq - Mathf.Sqrt(disc);
-                return t >= 0 ? t : -1;
-            }
             float tmin = 0, tmax = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
@@ -55,22 +40,11 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
-        internal override (Vector3, Vector3, float) Shape()
+        internal override (Vector3, Vector3) Shape()
         {
             Vector3 s = transform.lossyScale;
             s = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-            return (transform.position + Vector3.Scale(s, center), Vector3.Scale(s, size) * 0.5f, 0);
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override (Vector3, Vector3, float) Shape()
-        {
-            Vector3 s = transform.lossyScale;
-            return (transform.position + Vector3.Scale(s, center), Vector3.zero, radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))));
+            return (transform.position + Vector3.Scale(s, center), Vector3.Scale(s, size) * 0.5f);
         }
     }
 
