@@ -234,8 +234,7 @@ public class BattleMng : MonoBehaviour {
         {
             BattleLogic.Instance.levelFinishFail();
         }
-        else if (m_currentPassDiscCount < totalCount && m_genDiscCount == GameCfgInst.Instance.m_levelCfgList[m_currentLevelID].m_discCount &&
-            m_genDiscList.Count == 0)
+        else if (m_currentPassDiscCount < totalCount && isAllDiscGone())
         {
             // The last plate slipped under the limit: the level is won, as on the last kill.
             BattleLogic.Instance.levelFinishSuccess();
@@ -417,8 +416,7 @@ public class BattleMng : MonoBehaviour {
         m_genDiscList.Remove(disc);
         // A win needs three things together: the kill flag, every plate already spawned, and none
         // left on the field. Plates removed without the flag end it in letDiscSlipFunc.
-        if (b && m_genDiscCount == GameCfgInst.Instance.m_levelCfgList[m_currentLevelID].m_discCount &&
-            m_genDiscList.Count == 0)
+        if (b && isAllDiscGone())
         {
             BattleLogic.Instance.levelFinishSuccess();
         }
@@ -426,6 +424,11 @@ public class BattleMng : MonoBehaviour {
         // Relinks the remaining plates so the one behind a removed plate now follows the plate
         // before it.
         setForwordDisc();
+    }
+
+    // Every plate of the level has been spawned and none is left on the field.
+    private bool isAllDiscGone() {
+        return m_genDiscCount == GameCfgInst.Instance.m_levelCfgList[m_currentLevelID].m_discCount && m_genDiscList.Count == 0;
     }
 
     /// <summary>
