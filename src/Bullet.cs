@@ -35,8 +35,8 @@ public class Bullet : MonoBehaviour
     {
         if (att_isPause) return;
         m_liveTime += Time.deltaTime;
-        // A plate killed earlier this frame is gone too (Disc.changeHp counts health below 1 as dead).
-        if (m_target == null || m_target.att_hp < 1.0f || m_liveTime > GameCfgInst.Instance.m_battleCfg.m_bulletMaxLiveTime)
+        // A plate killed earlier this frame is gone too.
+        if (m_target == null || m_target.att_isDead || m_liveTime > GameCfgInst.Instance.m_battleCfg.m_bulletMaxLiveTime)
         {
             Destroy(gameObject);
             return;

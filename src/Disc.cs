@@ -36,6 +36,8 @@ public class Disc : MonoBehaviour
     [SerializeField]
     protected float m_speed = 0.5f;
     public float att_hp { get; set; }
+    // Health below 1 counts as dead, so 0.5 left after a hit also destroys the plate.
+    public bool att_isDead { get { return att_hp < 1.0f; } }
 
     public static bool att_isPause { get; set; }
     protected float m_distanceOfPath;
@@ -220,8 +222,7 @@ public class Disc : MonoBehaviour
     public bool changeHp(float dmg)
     {
         att_hp -= dmg;
-        // Health below 1 counts as dead, so 0.5 left after a hit also destroys the plate.
-        if (att_hp < 1.0f)
+        if (att_isDead)
         {
             onDead();
             return true;

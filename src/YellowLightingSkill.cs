@@ -11,7 +11,7 @@ public class YellowLightingSkill : DiscSkill
         // The first is the hit plate itself; none when it has just died.
         for (int i = 1; discs != null && i < discs.Count; i++)
         {
-            if (discs[i].att_hp < 1.0f) continue;
+            if (discs[i].att_isDead) continue;
             BattleMng.Instance.genDiscSkillHurtEffect(GameDeclare.EDiscAndBlockColor.e_yellow, discs[i].transform.position);
             discs[i].changeHp(m_data.m_dmg);
         }
