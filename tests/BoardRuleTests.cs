@@ -6,7 +6,7 @@ using Xunit;
 
 public class BoardRuleTests
 {
-    static ColorBlock Cell(int x, int y) { return GameMap.Instance.getGrid(x, y).getOnSurfaceBlock() as ColorBlock; }
+    static ColorBlock Cell(int x, int y) { return TestGame.At(x, y) as ColorBlock; }
 
     // Plays level 2 (no tutorial) and paints the settled board; rows from the top (y 4), R B Y.
     static void Play(params string[] rows)
@@ -87,7 +87,7 @@ public class BoardRuleTests
         TestGame.Do("wait 0.3");
         TestGame.Do("tap 1 3");
         string taken = string.Join("/", Enumerable.Range(0, 5).Reverse().Select(y =>
-            string.Concat(Enumerable.Range(0, 5).Select(x => GameMap.Instance.getGrid(x, y).getOnSurfaceBlock() == null ? 'x' : '.'))));
+            string.Concat(Enumerable.Range(0, 5).Select(x => TestGame.At(x, y) == null ? 'x' : '.'))));
         Assert.Equal("xxx../xxxx./xxx../.x.../.....", taken);
     }
 
@@ -107,7 +107,7 @@ public class BoardRuleTests
         Assert.DoesNotContain(GameMap.Instance.getAllGrids(), g => g.getOnSurfaceBlock() is DanseHuItem);
         TestGame.Do("click Canvas/m_gamePausePanel/m_closeBtn");
         TestGame.Do("wait 16.1");
-        int n = Enumerable.Range(0, 25).Single(i => GameMap.Instance.getGrid(i % 5, i / 5).getOnSurfaceBlock() is DanseHuItem);
+        int n = Enumerable.Range(0, 25).Single(i => TestGame.At(i % 5, i / 5) is DanseHuItem);
         TestGame.Do("tap " + n % 5 + " " + n / 5);
         // Paused during the item's 2 s hold: the plates stay until close.
         TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");

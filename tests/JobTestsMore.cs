@@ -23,7 +23,7 @@ public class JobTestsMore
         {
             if (On("m_teachingPanel")) { Press(stages, at); continue; }
             for (int x = 0; x < 5; x++)
-                if (GameMap.Instance.getGrid(x, 0).getOnSurfaceBlock() is ColorBlock b) b.setBlockColor(EDiscAndBlockColor.e_red);
+                if (TestGame.At(x, 0) is ColorBlock b) b.setBlockColor(EDiscAndBlockColor.e_red);
             TestGame.Do("tap 0 0");
             TestGame.Do("wait 0.3");
         }

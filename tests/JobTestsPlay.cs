@@ -10,7 +10,6 @@ public class JobTestsPlay
 {
     const string Play = "call Canvas/m_mainPanel playGameBtn";
     const string Win0 = "Canvas/m_gameEndPanel/m_victoryPanel_noads/";
-    static Block At(int x, int y) { return GameMap.Instance.getGrid(x, y).getOnSurfaceBlock(); }
     static bool On(string path) { return UIMng.Instance.transform.Find(path).gameObject.activeInHierarchy; }
 
     // A new player past the tutorial with `cleared` levels cleared, sign-in closed, on the main screen.
@@ -26,7 +25,7 @@ public class JobTestsPlay
     static void Paint(int y, string colours)
     {
         for (int x = 0; x < colours.Length; x++)
-            ((ColorBlock)At(x, y)).setBlockColor((EDiscAndBlockColor)("RBYGPW".IndexOf(colours[x]) + 1));
+            ((ColorBlock)TestGame.At(x, y)).setBlockColor((EDiscAndBlockColor)("RBYGPW".IndexOf(colours[x]) + 1));
     }
 
     // Makes exactly three blocks of colour c at the bottom left (fenced by another colour) and taps them.
@@ -116,13 +115,13 @@ public class JobTestsPlay
         // Two red blocks do not match.
         Paint(4, "RRB");
         Paint(3, "YY");
-        Block lone = At(0, 4);
+        Block lone = TestGame.At(0, 4);
         TestGame.Do("tap 0 4");
-        Assert.Same(lone, At(0, 4));
+        Assert.Same(lone, TestGame.At(0, 4));
         Assert.Equal(2f, first.att_hp);
         // Three of the plate's colour: the blocks go, bullets fly, the plate dies and pays 5 coins.
         Three("RBY"[(int)first.getDiscColor() - 1]);
-        Assert.Null(At(1, 0));
+        Assert.Null(TestGame.At(1, 0));
         TestGame.Do("wait 1");
         Assert.True(first == null);
         Assert.Equal(5, PlayerData.getPlayerCoin());
@@ -192,7 +191,7 @@ public class JobTestsPlay
         Assert.Equal(1, PlayerData.GetItemCount(EItemType.e_dansehuli));
         TestGame.Do("wait 16.5");
         int n = 0;
-        while (n < 25 && !(At(n % 5, n / 5) is DanseHuItem)) n++;
+        while (n < 25 && !(TestGame.At(n % 5, n / 5) is DanseHuItem)) n++;
         Assert.True(n < 25);
         GameGrid at = GameMap.Instance.getGrid(n % 5, n / 5);
         TestGame.Do("tap " + n % 5 + " " + n / 5);

@@ -53,6 +53,9 @@ public static class TestGame
     // The first line of show: the active panels.
     public static string Panels() { return Show().Split('\n')[0]; }
 
+    // The block on board cell (x, y), row 0 at the bottom.
+    public static Block At(int x, int y) { return GameMap.Instance.getGrid(x, y).getOnSurfaceBlock(); }
+
     // The plates on the track.
     public static List<Disc> Plates { get { return (List<Disc>)GameScene.Get(BattleMng.Instance, "m_genDiscList"); } }
 }
