@@ -186,8 +186,9 @@ public class BattleLogic : MonoBehaviour {
     public void startBattle()
     {
         m_level_is_action = false;
-        // Input is treated as inactive until 0.3 s before the disc init time of the level.
-        TimerManager.Instance.AddTimer(GameCfgInst.Instance.m_levelCfgList[m_currentLevel].m_discInitTime- 0.3f, false, 0, (object[] param) =>
+        // Input is treated as inactive until 0.3 s before the disc init time of the saved level,
+        // the one about to start.
+        TimerManager.Instance.AddTimer(GameCfgInst.Instance.m_levelCfgList[PlayerData.GetCurrentLevel()].m_discInitTime- 0.3f, false, 0, (object[] param) =>
         {
             m_level_is_action = true;
         });
@@ -352,7 +353,7 @@ public class BattleLogic : MonoBehaviour {
 
     public void nextLevel(){
         m_level_is_action = false;
-        TimerManager.Instance.AddTimer(GameCfgInst.Instance.m_levelCfgList[m_currentLevel].m_discInitTime - 0.3f, false, 0, (object[] param) =>
+        TimerManager.Instance.AddTimer(GameCfgInst.Instance.m_levelCfgList[m_currentLevel + 1].m_discInitTime - 0.3f, false, 0, (object[] param) =>
         {
             m_level_is_action = true;
         });
@@ -376,7 +377,7 @@ public class BattleLogic : MonoBehaviour {
     public void selectLevel(int level)
     {
         m_level_is_action = false;
-        TimerManager.Instance.AddTimer(GameCfgInst.Instance.m_levelCfgList[m_currentLevel].m_discInitTime - 0.3f, false, 0, (object[] param) =>
+        TimerManager.Instance.AddTimer(GameCfgInst.Instance.m_levelCfgList[level].m_discInitTime - 0.3f, false, 0, (object[] param) =>
         {
             m_level_is_action = true;
         });

@@ -130,21 +130,17 @@ public class BattleMng : MonoBehaviour {
         m_genDiscRatePool =
             GameTools.GetSamplePoolByWeights(new List<int>(levelCfg.m_discRateDict.Values));
 
-        // The timer is created once and reused on restarts, so later levels keep the first level's
-        // initial delay and interval.
-        if (m_fixedTimerForGenDiscUpdate == null)
+        // Each start replaces the timer, so every level runs on its own initial delay and interval.
+        if (m_fixedTimerForGenDiscUpdate != null)
         {
-            m_fixedTimerForGenDiscUpdate = FixedTimer.CreateFixedTimer(
-                levelCfg.m_discInitTime, genDiscUpdate, FixedTimer.ERunUpdatePlacement.e_update, "GenDiscUpdate",
-                levelCfg.m_discGenIntervalTime);
-            // Stores the first configured cycle, so revertGenDiscInterval can undo any scaling.
-            m_genDiscIntervalDefaultTime = m_fixedTimerForGenDiscUpdate.getCycle();
+            Destroy(m_fixedTimerForGenDiscUpdate.gameObject);
         }
-        else
-        {
-            // Restarts toggle only the existing timer.
-            m_fixedTimerForGenDiscUpdate.toggleTimerState(true);
-        }
+
+        m_fixedTimerForGenDiscUpdate = FixedTimer.CreateFixedTimer(
+            levelCfg.m_discInitTime, genDiscUpdate, FixedTimer.ERunUpdatePlacement.e_update, "GenDiscUpdate",
+            levelCfg.m_discGenIntervalTime);
+        // Stores the level's configured cycle, so revertGenDiscInterval can undo any scaling.
+        m_genDiscIntervalDefaultTime = m_fixedTimerForGenDiscUpdate.getCycle();
     }
 
     public void pauseRun() {
@@ -371,9 +367,8 @@ public class BattleMng : MonoBehaviour {
         float dmgValue = (totalCount + colorBlock.getGradeAddDmg() - 3) /
                          GameCfgInst.Instance.m_battleCfg.m_bulletDmgCoefficientA +
                          comboxiShu1 - 1;
-        // The multiplier set by the red skill is cast to int first, so a multiplier of 1.5 acts as
-        // 1 and one below 1 makes all damage 0.
-        dmgValue = dmgValue * (int) m_dmgHurtMultiple;
+        // The multiplier set by the red skill applies as it is, so 1.5 adds half again.
+        dmgValue = dmgValue * m_dmgHurtMultiple;
         // A negative result is logged and clamped to zero rather than passed on as healing.
         if (dmgValue < 0.0f)
         {
@@ -930,13 +925,13 @@ public class BattleMng : MonoBehaviour {
     /// </summary>
     private void genDiscUpdate() 
     {
-        // Once the configured plate count is reached, the timer stops and generation is marked
-        // finished. Later pause or resume calls from the purple skill then do nothing.
+        // Once the configured plate count is reached, the timer and its object go and generation
+        // is marked finished. Later pause or resume calls from the purple skill then do nothing.
         if (m_genDiscCount == GameCfgInst.Instance.m_levelCfgList[m_currentLevelID].m_discCount)
         {
             if (m_fixedTimerForGenDiscUpdate != null)
             {
-                Destroy(m_fixedTimerForGenDiscUpdate);
+                Destroy(m_fixedTimerForGenDiscUpdate.gameObject);
             }
 
             m_isFinishGenDisc = true;

@@ -48,10 +48,10 @@ public class DiscHp : MonoBehaviour
         if (num > 0)
         {
             // Values above 999 show thousands plus a suffix sprite: 12345 becomes "12" followed by
-            // sprite 10.
+            // sprite 10. Two digits and the suffix fill the three renderers, so 99 is the most shown.
             if (num > 999)
             {
-                num = (int)(num * 0.001f);
+                num = Mathf.Min((int)(num * 0.001f), 99);
                 string v_str = num.ToString();
                 char[] v_chars = v_str.ToCharArray();
                 int i = 0;

@@ -160,8 +160,7 @@ public class ItemMng : MonoBehaviour
     {
         yield return new WaitForSeconds(delayTime);
         List<EDiscAndBlockColor> totalColors = new List<EDiscAndBlockColor>();
-        // Returns the level's list object directly, so the Remove below may shrink the level's own
-        // color list.
+        // A new list built from the level's colours, so the Remove below leaves the level alone.
         totalColors = GameCfgInst.Instance.m_levelCfgList[PlayerData.GetCurrentLevel()].getCurrentBlockColor();
         List<EDiscAndBlockColor> randomColors = new List<EDiscAndBlockColor>();
         // Needs at least two colors in the level; with fewer, the random index has no valid range

@@ -14,6 +14,7 @@ public class LogScrollView : MonoBehaviour
 {
     #region MemberVar
     private static StreamWriter sm_fileWriter = null;
+    private static readonly object sm_fileLock = new object();//写文件和关闭文件互斥
 
     public ScrollRect m_logScrollView;//日志显示的区域（滚动视图）
     public RectTransform m_viewportRectTran;//日志显示的区域的视口
@@ -58,16 +59,21 @@ public class LogScrollView : MonoBehaviour
         //将日志信息输出到文件
         if (m_isWriteLogToFile)
         {
-            if (sm_fileWriter != null)
+            lock (sm_fileLock)
             {
-                // Flushing after every line keeps the file complete if the app is killed, at the
-                // cost of one write per message.
-                sm_fileWriter.WriteLine(str);
-                sm_fileWriter.Flush();
-            }
-            else
-            {
-                Debug.LogWarning("sm_fileWriter != null");
+                if (sm_fileWriter != null)
+                {
+                    // Flushing after every line keeps the file complete if the app is killed, at the
+                    // cost of one write per message.
+                    sm_fileWriter.WriteLine(str);
+                    sm_fileWriter.Flush();
+                }
+                else
+                {
+                    // Off before warning: the warning comes back through this handler.
+                    m_isWriteLogToFile = false;
+                    Debug.LogWarning("sm_fileWriter != null");
+                }
             }
         }
     }
@@ -296,11 +302,14 @@ public class LogScrollView : MonoBehaviour
         // Unhooks the handler so the static event no longer holds onto a destroyed object.
         Application.logMessageReceivedThreaded -= log;
 
-        if (sm_fileWriter != null)
+        lock (sm_fileLock)
         {
-            sm_fileWriter.Close();
-            sm_fileWriter.Dispose();
-            sm_fileWriter = null;
+            if (sm_fileWriter != null)
+            {
+                sm_fileWriter.Close();
+                sm_fileWriter.Dispose();
+                sm_fileWriter = null;
+            }
         }
     }
 

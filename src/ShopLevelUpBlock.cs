@@ -44,6 +44,8 @@ public class ShopLevelUpBlock : MonoBehaviour
     {
         m_blockLevel = currentLevel;
         m_currentLevelText.text = (m_blockLevel + 1).ToString();
+        m_costValue = GameCfgInst.Instance.m_shopGoodsCfg.m_blockUpgradeCostList[m_blockLevel];
+        this.m_coinCost.text = m_costValue.ToString();
     }
 
 }

@@ -63,12 +63,15 @@ public class ShopSkillGoods : MonoBehaviour
 
 
     /// <summary>
-    /// Any level change means the skill is now learned, so the button switches to "Upgrade".
+    /// Any level change means the skill is now learned, so the button switches to "Upgrade"; the
+    /// cost shown moves to the new level's.
     /// </summary>
     void onSkillLevelChange(int currentLevel)
     {
         m_skillLevel = currentLevel;
         m_currentLevelText.text = (m_skillLevel+1).ToString();
+        m_costValue = GameCfgInst.Instance.m_shopGoodsCfg.m_skillUpgradeCostList[m_skillLevel];
+        this.m_coinCost.text = m_costValue.ToString();
 
         List<string> mulList = new List<string>() { "Upgrade", "升级" };
         m_btnMultiLan.setText(mulList);

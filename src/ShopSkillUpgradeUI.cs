@@ -141,8 +141,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The English text appends a literal 0 after {0}, so a rate of 3 reads "30%", while the
-    /// Chinese text shows "3%".
+    /// The rate is a percentage in both languages: a rate of 3 reads "3%".
     /// </summary>
     private void setTopTextValue(GameDeclare.ESkillColorType color, int rate, float resultNum,float durationTime)
     {
@@ -151,7 +150,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_redFlameSkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate red blocks creates a <color=red>{0}0%</color> chance of critical at <color=red>{1}</color> attack"
+                        string.Format("Eliminate red blocks creates a <color=red>{0}%</color> chance of critical at <color=red>{1}</color> attack"
                         , rate, resultNum),
                         string.Format("消除红色方块<color=red>{0}%</color>的几率触发<color=red>{1}</color>倍攻击"
                         , rate, resultNum )
@@ -162,7 +161,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_greenToxicosisSkill:
                 {
                     List<string> headerMulList = new List<string>() {
-                        string.Format("Eliminate green blocks creates a <color=red>{0}0%</color> chance of inflicting poison that deals <color=red>{1}</color> for <color=red>{2}</color> second", rate,resultNum,durationTime),
+                        string.Format("Eliminate green blocks creates a <color=red>{0}%</color> chance of inflicting poison that deals <color=red>{1}</color> for <color=red>{2}</color> second", rate,resultNum,durationTime),
                         string.Format("消除绿色方块<color=red>{0}%</color>的几率造成<color=red>{2}</color>秒持续掉落<color=red>{1}</color>血", rate, resultNum, durationTime) };
                     m_topInforn.setText(headerMulList);
                 }
@@ -170,7 +169,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_blueFreezeSkill:
                 {
                     List<string> headerMulList = new List<string>() {
-                        string.Format("Eliminate blue blocks creates a <color=red>{0}0%</color> chance of slow down the speed at <color=red>{1}%</color>  for <color=red>{2}</color>second ",rate,resultNum*100,durationTime)
+                        string.Format("Eliminate blue blocks creates a <color=red>{0}%</color> chance of slow down the speed at <color=red>{1}%</color>  for <color=red>{2}</color>second ",rate,resultNum*100,durationTime)
                         , string.Format("消除蓝色方块<color=red>{0}%</color>的几率造成持续<color=red>{2}</color>秒减速到<color=red>{1}%</color>", rate, resultNum*100, durationTime) };
                     m_topInforn.setText(headerMulList);
                 }
@@ -178,7 +177,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_puipleDizzySkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate purple blocks creates a <color=red>{0}0%</color> chance of stun for <color=red>{1}</color> second",rate,resultNum),
+                        string.Format("Eliminate purple blocks creates a <color=red>{0}%</color> chance of stun for <color=red>{1}</color> second",rate,resultNum),
                         string.Format("消除紫色方块<color=red>{0}%</color>的几率眩晕<color=red>{1}</color>秒", rate, resultNum)
                     };
                     m_topInforn.setText(headerMulList);
@@ -188,7 +187,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_yellowLightingSkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate yellow blocks creates a <color=red>{0}0%</color> chance of attack <color=red>{1}</color> targets",rate,resultNum),
+                        string.Format("Eliminate yellow blocks creates a <color=red>{0}%</color> chance of attack <color=red>{1}</color> targets",rate,resultNum),
                         string.Format("消除黄色方块<color=red>{0}%</color>的几率跳动攻击<color=red>{1}</color>个目标", rate, resultNum) };
                     m_topInforn.setText(headerMulList);
                 }
@@ -209,7 +208,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_redFlameSkill:
                 {
                     List<string> headerMulList = new List<string>() {
-                        string.Format("Eliminate red blocks creates a <color=green>{0}0%</color> chance of critical at <color=green>{1}</color> attack", rate, resultNum),
+                        string.Format("Eliminate red blocks creates a <color=green>{0}%</color> chance of critical at <color=green>{1}</color> attack", rate, resultNum),
                         string.Format("消除红色方块有<color=green>{0}%</color>的几率触发<color=green>{1}</color>倍攻击", rate, resultNum) };
                     m_bottomInforn.setText(headerMulList);
                 }
@@ -217,7 +216,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_greenToxicosisSkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate green blocks creates a <color=green>{0}0%</color> chance of inflicting poison that deals <color=green>{1}</color> for <color=green>{2}</color> second", rate, resultNum, durationTime),
+                        string.Format("Eliminate green blocks creates a <color=green>{0}%</color> chance of inflicting poison that deals <color=green>{1}</color> for <color=green>{2}</color> second", rate, resultNum, durationTime),
                         string.Format("消除绿色方块<color=green>{0}%</color>的几率造成<color=green>{2}</color>秒持续掉落<color=green>{1}</color>血", rate, resultNum, durationTime)};
                     m_bottomInforn.setText(headerMulList);
                 }
@@ -225,7 +224,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_blueFreezeSkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate blue blocks creates a <color=green>{0}0%</color> chance of slow down the speed at <color=green>{1}%</color>  for <color=green>{2}</color>second ",rate,resultNum*100,durationTime),
+                        string.Format("Eliminate blue blocks creates a <color=green>{0}%</color> chance of slow down the speed at <color=green>{1}%</color>  for <color=green>{2}</color>second ",rate,resultNum*100,durationTime),
                         string.Format("消除蓝色方块<color=green>{0}%</color>的几率造成持续<color=green>{2}</color>秒减速到<color=green>{1}%</color>", rate, resultNum*100, durationTime)};
                     m_bottomInforn.setText(headerMulList);
                 }
@@ -233,7 +232,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_puipleDizzySkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate purple blocks creates a <color=green>{0}0%</color> chance of stun for <color=green>{1}</color> second",rate,resultNum),
+                        string.Format("Eliminate purple blocks creates a <color=green>{0}%</color> chance of stun for <color=green>{1}</color> second",rate,resultNum),
                         string.Format("消除紫色方块<color=green>{0}%</color>的几率眩晕<color=green>{1}</color>秒", rate, resultNum)
                     };
                     m_bottomInforn.setText(headerMulList);
@@ -242,7 +241,7 @@ public class ShopSkillUpgradeUI : MonoBehaviour
             case GameDeclare.ESkillColorType.e_yellowLightingSkill:
                 {
                     List<string> headerMulList = new List<string>() { 
-                        string.Format("Eliminate yellow blocks creates a <color=green>{0}0%</color> chance of attack <color=green>{1}</color> targets",rate,resultNum),
+                        string.Format("Eliminate yellow blocks creates a <color=green>{0}%</color> chance of attack <color=green>{1}</color> targets",rate,resultNum),
                         string.Format("消除黄色方块<color=green>{0}%</color>的几率跳动攻击<color=green>{1}</color>个目标", rate, resultNum) };
                     m_bottomInforn.setText(headerMulList);
                 }

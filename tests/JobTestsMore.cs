@@ -82,6 +82,9 @@ public class JobTestsMore
         Assert.Contains("ShopSkillGoods_e_redFlameSkill/m_btnMultiLan/cn: 学习", TestGame.Show());
         TestGame.Do("call " + w + "ShopSkillGoods_e_redFlameSkill openSkillUpUI");
         TestGame.Do("call Canvas/m_skillUpgradePanel upgradeBtn");
+        TestGame.Do("call Canvas/m_skillUpgradePanel upgradeBtn");
+        // The English text gives the rate as the percentage the Chinese one does.
+        Assert.Contains("<color=red>15%</color> chance", UIMng.Instance.transform.Find("m_skillUpgradePanel").GetComponent<ShopSkillUpgradeUI>().m_topInforn.m_textCmpList[0].text);
         TestGame.Do("call " + w + "ShopItemGoods_e_qingjiu initItemFunc false");
         TestGame.Do("call " + w + "ShopItemGoods_e_qingjiu buyItem");
         foreach (string g in new[] { "e_glassesMan", "e_niaoju" })
@@ -94,17 +97,19 @@ public class JobTestsMore
         TestGame.Do("click " + w + "/m_btn");
         string s = TestGame.Show();
         Assert.Contains("ShopLevelUpBlock_e_red/m_currentLevelText: 2", s);
+        Assert.Contains("ShopLevelUpBlock_e_red/m_coinCost: 150", s);
+        Assert.Contains("ShopSkillGoods_e_redFlameSkill/m_coinCost: 200", s);
         Assert.Contains("m_blockUpgradePanel/m_topInforn/cn: 红色方块当前攻击力：2", s);
         Assert.Contains("ShopSkillGoods_e_redFlameSkill/m_btnMultiLan/cn: 升级", s);
         Assert.Contains("ShopItemGoods_e_qingjiu/m_currentCountText: 1", s);
         Assert.Contains("ShopSkinGoods_e_glassesMan/m_btnText/cn: 使用中", s);
         Assert.Contains("ShopSkinGoods_e_niaoju/m_btnText/cn: 使用中", s);
         Assert.Contains("ShopSkipLevelGoods_e_skip10/m_btnMultiLan/cn: 取消", s);
-        Assert.Equal((1, 0, 1, 1), (PlayerData.GetColorBlockLevel(EDiscAndBlockColor.e_red), PlayerData.GetColorSkillLevel(ESkillColorType.e_redFlameSkill),
+        Assert.Equal((1, 1, 1, 1), (PlayerData.GetColorBlockLevel(EDiscAndBlockColor.e_red), PlayerData.GetColorSkillLevel(ESkillColorType.e_redFlameSkill),
             PlayerData.GetItemCount(EItemType.e_qingjiu), PlayerData.GetItemState(EItemType.e_qingjiu)));
         Assert.Equal((ECharacterType.e_glassesMan, ESkinType.e_niaoju, 10), (PlayerData.GetCurrentCharacterType(), PlayerData.GetCurrentSkinType(), PlayerData.GetCurrentLevel()));
         var c = GameCfgInst.Instance.m_shopGoodsCfg;
-        Assert.Equal(2000 - c.m_blockUpgradeCostList[0] - c.m_skillUpgradeCostList[0] - c.m_itemCostList[1] - c.m_skipLevelCostList[1], PlayerData.getPlayerCoin());
+        Assert.Equal(2000 - c.m_blockUpgradeCostList[0] - 2 * c.m_skillUpgradeCostList[0] - c.m_itemCostList[1] - c.m_skipLevelCostList[1], PlayerData.getPlayerCoin());
         TestGame.Do("click " + w + "/m_btn");
         Assert.Equal((ESkipGoodsState.e_own, 0), (PlayerData.GetSkipLevelType(ESkipLevelType.e_skip10), PlayerData.GetCurrentLevel()));
     }

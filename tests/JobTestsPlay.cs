@@ -240,6 +240,7 @@ public class JobTestsPlay
     {
         Begin(2);
         TestGame.Do(Play);
+        TestGame.Do("wait 2.5");   // level 1's first plate is out, its next due at 4.8 s
         TestGame.Do("click Canvas/BattleLogic/m_pauseBtn");
         TestGame.Do("click Canvas/m_gamePausePanel/m_continueBtn");
         string s = TestGame.Show();
@@ -252,6 +253,8 @@ public class JobTestsPlay
         Assert.StartsWith("panels: m_battleUIPanel, BattleLogic", s);
         Assert.Contains("BattleLogic/m_waveText: 3", s);
         Assert.Equal(2, PlayerData.GetCurrentLevel());
+        TestGame.Do("wait 0.8");   // the chosen level's own first plate, at 1.8 s
+        Assert.Single(TestGame.Plates);
     }
 
     [Fact]
