@@ -162,7 +162,7 @@ public class BattleLogic : MonoBehaviour {
         if (coinValue > 1000)
         {
             float k = coinValue / 1000f;
-            string kstr = k.ToString();
+            string kstr = k.ToString(System.Globalization.CultureInfo.InvariantCulture);
             int dotIndex=kstr.IndexOf(".");
             if (dotIndex < 0)
             {

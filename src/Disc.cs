@@ -244,12 +244,11 @@ public class Disc : MonoBehaviour
     public void onBlueSkill( float percent)
     {
         att_isFreeze = true;
-        // A plate already stopped by dizziness stays stopped; freeze only records its reduced
-        // speed when the plate is moving.
+        // The freeze speed is a share of normal speed, for example 0.5 × 0.4 = 0.2 per second. It
+        // is recorded always, so a plate that dizziness stops now moves at it when that ends.
+        m_freezeSpeed = m_nomalSpeed * percent;
         if (m_speed != 0)
         {
-            // The freeze speed is a share of normal speed, for example 0.5 × 0.4 = 0.2 per second.
-            m_freezeSpeed = m_nomalSpeed * percent;
             m_speed = m_freezeSpeed;
             m_sufferSkill = GameDeclare.ESkillColorType.e_blueFreezeSkill;
         }

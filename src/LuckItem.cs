@@ -19,7 +19,7 @@ public class LuckItem : MonoBehaviour
     public void init(GameCfg.PrizeProperty pro)
     {
 
-        // Sets up only once; later calls with a different prize are ignored.
+        // Sets up only once (a food prize until it is owned); later calls are ignored.
         if (m_is_init) { return; }
 
         GameCfg.EnumPrizeType type = pro.m_type;
@@ -66,6 +66,7 @@ public class LuckItem : MonoBehaviour
 
                 break;
         }
-        m_is_init = true;
+        // A food still shown as food is set up again next time, so once owned it shows as coins.
+        m_is_init = type != GameCfg.EnumPrizeType.e_pt_food;
     }
 }

@@ -147,13 +147,12 @@ public class LvUpUIPanel : MonoBehaviour {
     // Exactly 1000 shows in full.
     if (coin > 1000) {
       float ch = coin / 1000f;
-      string tempStr = ch.ToString ();
+      string tempStr = ch.ToString (System.Globalization.CultureInfo.InvariantCulture);
       int index = tempStr.IndexOf (".");
       if (index < 0) {
         m_coinCountText.text = tempStr + "K";
       } else {
-        // This assumes "." is the decimal separator. ToString uses the current culture, so a comma
-        // separator would skip this cut.
+        // The invariant culture above makes "." the decimal separator on every device.
         tempStr = tempStr.Substring (0, index + 2);
         m_coinCountText.text = tempStr + "K";
       }

@@ -43,9 +43,6 @@ public class ShopItemGoods : MonoBehaviour
 		}
 
 		m_usedShowObj.SetActive(isUsed);
-		// Done before the lock and stock checks, so at this point toggleValue sees the values
-		// serialized in the prefab rather than the saved ones.
-		setSelectState(isUsed);
 
 
 		// Adds a new listener on every call, so calling this twice makes one click toggle twice.
@@ -73,7 +70,8 @@ public class ShopItemGoods : MonoBehaviour
 			m_currentCountText.enabled = false;
 			m_lockObj.SetActive(true);
 		}
-
+		// After the lock and stock checks, so toggleValue sees the saved values.
+		setSelectState(isUsed);
 
 		m_coinCost = GameCfgInst.Instance.m_shopGoodsCfg.m_itemCostList[(int)m_itemType];
 		m_coinCostText.text = m_coinCost.ToString();

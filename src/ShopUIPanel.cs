@@ -781,13 +781,11 @@ public class ShopUIPanel : MonoBehaviour
     {
         int coin = PlayerData.getPlayerCoin();
         // Values above 1000 are shown in thousands, cut (not rounded) to one decimal place. For
-        // example, 12345 becomes 12.3K and 2000 becomes 2K. The result depends on the current
-        // culture's decimal separator; with a comma the "." search fails and the full string is
-        // shown.
+        // example, 12345 becomes 12.3K and 2000 becomes 2K, with "." on every device.
         if (coin > 1000)
         {
             float fCoin = coin / 1000f;
-            string str = fCoin.ToString();
+            string str = fCoin.ToString(System.Globalization.CultureInfo.InvariantCulture);
             int index = str.IndexOf(".");
             if (index < 0)
             {

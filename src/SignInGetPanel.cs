@@ -26,6 +26,11 @@ public class SignInGetPanel : MonoBehaviour
 	private void setProp(SignInProperty pro)
 	{
 		int index = 0;
+		// Slots left from an earlier reward are hidden first.
+		foreach (Image icon in this.m_propIconList)
+		{
+			icon.gameObject.SetActive(false);
+		}
 		// Fills one icon slot per item until the icon slots run out. Extra items are not shown.
 		using (Dictionary<GameDeclare.EItemType, int>.Enumerator enumerator = pro.m_items.GetEnumerator())
 		{

@@ -307,7 +307,7 @@ public class UIMng : MonoBehaviour
         Instance = this;
 
         // 修改种子，换新的随机数
-        UnityEngine.Random.InitState(DateTime.Now.Second);
+        UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
 
         // Sets the ad cooldown reference point to startup.
         GameGlobal.AdsCd = DateTime.Now;
