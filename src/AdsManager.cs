@@ -109,12 +109,15 @@ public class AdsManager : MonoBehaviour
                 Debug.Log("点击! 普通视频广告");
                 break;
             case "failed":
-            // On any failure, fetch again for the next call and show the admob plain ad right away
-            // instead.
-            case "fetch_failed":
+                // A failed play fetches again for the next call and shows the admob plain ad right
+                // away instead.
                 HZVideoAd.Fetch();
                 Debug.Log("失败! 普通视频广告");
                 admobAds.Instance.cShow();
+                break;
+            case "fetch_failed":
+                // A background fetch that fails shows nothing unasked; the next play fails and fetches.
+                Debug.Log("获取失败! 普通视频广告");
                 break;
             case "hide":
                 Debug.Log("关闭! 普通视频广告");
@@ -146,10 +149,12 @@ public class AdsManager : MonoBehaviour
                 Debug.Log("点击! 激励视频广告");
                 break;
             case "failed":
-            case "fetch_failed":
                 HZIncentivizedAd.Fetch();
                 Debug.Log("失败! 激励视频广告");
                 admobAds.Instance.JShow();
+                break;
+            case "fetch_failed":
+                Debug.Log("获取失败! 激励视频广告");
                 break;
             case "hide":
                 Debug.Log("隐藏! 激励视频广告");
