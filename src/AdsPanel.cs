@@ -11,7 +11,7 @@ public class AdsPanel : MonoBehaviour
     /// <summary>
     /// Starts at 30 so Update stays idle until openPanel resets it to 0.
     /// </summary>
-    private float m_v = 30f;//30秒 广告时长
+    private float m_elapsedTime = 30f;//30秒 广告时长
     // Use this for initialization
     void Start()
     {
@@ -27,22 +27,22 @@ public class AdsPanel : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (m_v < 30f)
+        if (m_elapsedTime < 30f)
         {
-            m_v += Time.deltaTime;
+            m_elapsedTime += Time.deltaTime;
             // The close button appears after 15 seconds, halfway through the countdown.
-            if (m_v >= 15f && !m_closeBtn.gameObject.activeSelf)
+            if (m_elapsedTime >= 15f && !m_closeBtn.gameObject.activeSelf)
             {
                 m_closeBtn.gameObject.SetActive(true);
             }
-            if (m_v >= 30f) {
-                m_v = 30f;
+            if (m_elapsedTime >= 30f) {
+                m_elapsedTime = 30f;
                 m_time.gameObject.SetActive(false);
             }
 
-            m_progress_bar.fillAmount = m_v / 30;
+            m_progress_bar.fillAmount = m_elapsedTime / 30;
             // Text shows whole seconds left, truncated; e.g. 12.7 seconds elapsed shows 17.
-            m_time.text = ((int)(30f - m_v)).ToString();
+            m_time.text = ((int)(30f - m_elapsedTime)).ToString();
         }
     }
 
@@ -50,10 +50,10 @@ public class AdsPanel : MonoBehaviour
 
         m_closeBtn.gameObject.SetActive(false);
 
-        m_v = 0;
+        m_elapsedTime = 0;
         m_progress_bar.fillAmount = 0;
         m_time.gameObject.SetActive(true);
-        m_time.text = ((int)(30f - m_v)).ToString();
+        m_time.text = ((int)(30f - m_elapsedTime)).ToString();
         gameObject.SetActive(true);
     }
 
@@ -65,7 +65,7 @@ public class AdsPanel : MonoBehaviour
             Ads.CVideoCallBack();
             Ads.CVideoCallBack = null;
             Debug.Log("普通广告关闭 回调");
-        }else if (m_v >= 30)
+        }else if (m_elapsedTime >= 30)
         {
             if (Ads.IVideoCompleteCallBack != null)
             {

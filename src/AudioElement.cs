@@ -37,16 +37,16 @@ public class AudioElement : MonoBehaviour
 
         // The object lives for the clip length, times loopCount when looping; e.g. a 2 s clip with
         // loopCount 3 is destroyed after 6 s.
-        float f = 0;
+        float lifeTime = 0;
         if (isLoop)
         {
-            f = m_audioSource.clip.length * loopCount;
+            lifeTime = m_audioSource.clip.length * loopCount;
         }
         else
         {
-            f = m_audioSource.clip.length;
+            lifeTime = m_audioSource.clip.length;
         }
-        StartCoroutine(destorySelf(f));
+        StartCoroutine(destorySelf(lifeTime));
     }
     /// <summary>
     /// 无限时间轮询 播放 自动销毁类型
@@ -75,9 +75,9 @@ public class AudioElement : MonoBehaviour
         m_audioSource.Stop();
     }
 
-    private IEnumerator destorySelf(float clipLen)
+    private IEnumerator destorySelf(float delay)
     {
-        yield return new WaitForSeconds(clipLen);
+        yield return new WaitForSeconds(delay);
         Destroy(gameObject);
     }
 

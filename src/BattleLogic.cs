@@ -480,24 +480,24 @@ public class BattleLogic : MonoBehaviour {
     }
     private void checkItem(GameDeclare.EItemType type,bool state)
     {
-        int d = PlayerData.GetItemCount(type);
-        if (d <= 0)
+        int count = PlayerData.GetItemCount(type);
+        if (count <= 0)
         {
             return;
         }
         if (state)
         {
-            d--;
-            if (d < 0)
+            count--;
+            if (count < 0)
             {
-                d = 0;
+                count = 0;
             }
             // Using the last one also deselects the item.
-            if (d == 0)
+            if (count == 0)
             {
                 PlayerData.SetSelectionItem(type, 0);
             }
-            PlayerData.SetItemCount(type, d);
+            PlayerData.SetItemCount(type, count);
         }
     }
 
@@ -524,14 +524,13 @@ public class BattleLogic : MonoBehaviour {
     {
         // Each coin gain makes a new copy, which starts at zero scale and gets a 1.5 s lifetime
         // from AutoDead.
-        GameObject go = Instantiate(m_addCoinText.gameObject);
+        GameObject go = Instantiate(m_addCoinText);
         go.transform.SetParent(m_addCoinParent);
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.zero;
         go.GetComponent<Text>().text = "+" + m_currentDiscCoinValue.ToString();
         go.SetActive(true);
-        AutoDead ad = go.AddComponent<AutoDead>();
-        ad.setLifeTime(1.5f);
+        go.AddComponent<AutoDead>().setLifeTime(1.5f);
     }
 
 	private void initFunc(){

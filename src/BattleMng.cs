@@ -165,8 +165,7 @@ public class BattleMng : MonoBehaviour {
         // A rate above 1 shortens the interval, so plates spawn faster. The rate divides the
         // current cycle, not the default one, so repeated calls compound. revertGenDiscInterval
         // restores the original value.
-        float tempInterval = m_fixedTimerForGenDiscUpdate.getCycle() / rate;
-        m_fixedTimerForGenDiscUpdate.setCycle(tempInterval);
+        m_fixedTimerForGenDiscUpdate.setCycle(m_fixedTimerForGenDiscUpdate.getCycle() / rate);
     }
 
     public void revertGenDiscInterval() {
@@ -188,21 +187,19 @@ public class BattleMng : MonoBehaviour {
     public void genDiscGeneralHurtEffect(GameDeclare.EDiscAndBlockColor clolr, Vector3 pos) {
         // Effect and prefab lists are indexed by colour - 1, because colour value 0 is e_none.
         // They must keep the same order as the colour enum.
-        GameObject discHurtPrefab = Instantiate(m_discGeneralHurtList[(int) clolr - 1]);
-        discHurtPrefab.transform.SetParent(m_discHurtRoot);
-        discHurtPrefab.transform.position = pos;
+        GameObject hurtEffect = Instantiate(m_discGeneralHurtList[(int) clolr - 1]);
+        hurtEffect.transform.SetParent(m_discHurtRoot);
+        hurtEffect.transform.position = pos;
 
-        AutoDead autoDead = discHurtPrefab.AddComponent<AutoDead>();
-        autoDead.setLifeTime(1);
+        hurtEffect.AddComponent<AutoDead>().setLifeTime(1);
     }
 
     public void genDiscSkillHurtEffect(GameDeclare.EDiscAndBlockColor clolr, Vector3 pos) {
-        GameObject discHurtPrefab = Instantiate(m_discSkillHurtList[(int) clolr - 1]);
-        discHurtPrefab.transform.SetParent(m_discHurtRoot);
-        discHurtPrefab.transform.position = pos + new Vector3(0.0f, 0.0f, -0.5f);
+        GameObject hurtEffect = Instantiate(m_discSkillHurtList[(int) clolr - 1]);
+        hurtEffect.transform.SetParent(m_discHurtRoot);
+        hurtEffect.transform.position = pos + new Vector3(0.0f, 0.0f, -0.5f);
 
-        AutoDead autoDead = discHurtPrefab.AddComponent<AutoDead>();
-        autoDead.setLifeTime(1);
+        hurtEffect.AddComponent<AutoDead>().setLifeTime(1);
     }
 
     /// <summary>
@@ -315,8 +312,7 @@ public class BattleMng : MonoBehaviour {
         Transform trail = GameTools.Find(tempBullet.transform, "Trail");
         if (trail != null)
         {
-            TrailRenderer trailRenderer = trail.GetComponent<TrailRenderer>();
-            trailRenderer.Clear();
+            trail.GetComponent<TrailRenderer>().Clear();
         }
 
         return bullet;
@@ -399,8 +395,8 @@ public class BattleMng : MonoBehaviour {
     /// 移除（list中的）盘子
     /// </summary>
     /// <param name="disc"></param>
-    /// <param name="b"></param>
-    public void removeDisc(Disc disc, bool b) {
+    /// <param name="isKilled"></param>
+    public void removeDisc(Disc disc, bool isKilled) {
         if (disc == null)
         {
             Debug.LogError("disc == null");
@@ -411,7 +407,7 @@ public class BattleMng : MonoBehaviour {
         m_genDiscList.Remove(disc);
         // A win needs three things together: the kill flag, every plate already spawned, and none
         // left on the field. Plates removed without the flag end it in letDiscSlipFunc.
-        if (b && isAllDiscGone())
+        if (isKilled && isAllDiscGone())
         {
             BattleLogic.Instance.levelFinishSuccess();
         }
@@ -439,15 +435,15 @@ public class BattleMng : MonoBehaviour {
         }
 
         List<Disc> discList = new List<Disc>();
-        float targetfloat = range * range;
-        foreach (var VARIABLE in m_genDiscList)
+        float sqrRange = range * range;
+        foreach (var disc in m_genDiscList)
         {
-            Vector3 vector = VARIABLE.transform.position - targetDisc.transform.position;
+            Vector3 vector = disc.transform.position - targetDisc.transform.position;
             // The distance test uses squared lengths, so no square root is needed. The target
             // plate itself is included.
-            if (vector.sqrMagnitude < targetfloat)
+            if (vector.sqrMagnitude < sqrRange)
             {
-                discList.Add(VARIABLE);
+                discList.Add(disc);
             }
         }
 
@@ -467,17 +463,17 @@ public class BattleMng : MonoBehaviour {
         }
 
         List<Disc> list = new List<Disc>();
-        bool flag = false;
+        bool found = false;
         for (int i = 0; i < m_genDiscList.Count; i++)
         {
             // Finds the given plate by hash code, then takes it and the plates behind it, up to
             // needCount. If the plate is not found, the list comes back empty.
             if (m_genDiscList[i].GetHashCode() == disc.GetHashCode())
             {
-                flag = true;
+                found = true;
             }
 
-            if (flag)
+            if (found)
             {
                 list.Add(m_genDiscList[i]);
                 if (list.Count == needCount)
@@ -596,9 +592,9 @@ public class BattleMng : MonoBehaviour {
                 addSkillComponent(skillStruct, m_genDiscList[m_genDiscList.Count - 1]);
             }
 
-            foreach (var VARIABLE in matchColorBlockList)
+            foreach (var colorBlock in matchColorBlockList)
             {
-                genOneBullet(VARIABLE, m_genDiscList[m_genDiscList.Count - 1], 0.0f, null);
+                genOneBullet(colorBlock, m_genDiscList[m_genDiscList.Count - 1], 0.0f, null);
             }
         }
     }
@@ -623,7 +619,7 @@ public class BattleMng : MonoBehaviour {
         // HP copy. Once the copy reaches zero, the remaining bullets retarget the next plate.
         // Plate HP itself changes only when bullets land.
         Disc disc = m_genDiscList[0];
-        float dmg = disc.att_hp;
+        float remainingHp = disc.att_hp;
         int discIndex = 0;
         Disc preChangeDisc = disc;
         for (int j = 0; j < matchColorBlockList.Count; j++)
@@ -660,8 +656,8 @@ public class BattleMng : MonoBehaviour {
 
             // Damage from a different-coloured bullet is already scaled by the config factor, so
             // off-colour shots use up a plate's HP budget more slowly.
-            dmg -= currentBulletDmg;
-            if (dmg <= 0.0f)
+            remainingHp -= currentBulletDmg;
+            if (remainingHp <= 0.0f)
             {
                 discIndex++;
                 // When every plate is covered, the rest of the matched blocks fire no bullets.
@@ -671,7 +667,7 @@ public class BattleMng : MonoBehaviour {
                 }
 
                 disc = m_genDiscList[discIndex];
-                dmg = disc.att_hp;
+                remainingHp = disc.att_hp;
                 preChangeDisc = disc;
             }
         }
@@ -757,8 +753,8 @@ public class BattleMng : MonoBehaviour {
     /// Same-colour-only variant of consumeBullets. It returns null when the plate's colour is
     /// absent from the match, and an empty list when the plate survives.
     /// </summary>
-    private List<ColorBlock> testHere02(List<ColorBlock> matchColorBlockList, Disc targetDisc, int totalCount) {
-        float dmg = targetDisc.att_hp;
+    private List<ColorBlock> consumeSameColorBullets(List<ColorBlock> matchColorBlockList, Disc targetDisc, int totalCount) {
+        float remainingHp = targetDisc.att_hp;
         bool isEnough = false;
         bool hasSameColor = false;
         for (int i = 0; i < matchColorBlockList.Count; i++)
@@ -778,10 +774,10 @@ public class BattleMng : MonoBehaviour {
                 }
 
                 float currentBulletDmg = culDmg(matchColorBlockList[i], totalCount);
-                dmg -= currentBulletDmg;
+                remainingHp -= currentBulletDmg;
                 genOneBullet(matchColorBlockList[i], targetDisc, currentBulletDmg, skillStruct);
 
-                if (i == matchColorBlockList.Count - 1 && dmg > 0.0f)
+                if (i == matchColorBlockList.Count - 1 && remainingHp > 0.0f)
                 {
                     isEnough = false;
                 }
@@ -789,7 +785,7 @@ public class BattleMng : MonoBehaviour {
                 // Removing while iterating, so i is stepped back to avoid skipping the next block.
                 matchColorBlockList.RemoveAt(i);
                 i--;
-                if (dmg <= 0.0f)
+                if (remainingHp <= 0.0f)
                 {
                     isEnough = true;
                     targetDisc.setIsWillDead(true);
@@ -834,7 +830,7 @@ public class BattleMng : MonoBehaviour {
 
         // Uses predicted damage against current HP, so a plate can be marked will-dead before any
         // bullet reaches it.
-        float dmg = targetDisc.att_hp;
+        float remainingHp = targetDisc.att_hp;
         bool isEnough = false;
 
 
@@ -848,16 +844,16 @@ public class BattleMng : MonoBehaviour {
                 currentBulletDmg *= GameCfgInst.Instance.m_battleCfg.m_attackNoMatch;
             }
 
-            dmg -= currentBulletDmg;
+            remainingHp -= currentBulletDmg;
             genOneBullet(matchColorBlockList[i], targetDisc, currentBulletDmg, skillStruct);
 
 
-            if (i == matchColorBlockList.Count - 1 && dmg > 0.0f)
+            if (i == matchColorBlockList.Count - 1 && remainingHp > 0.0f)
             {
                 isEnough = false;
             }
 
-            if (dmg <= 0.0f)
+            if (remainingHp <= 0.0f)
             {
                 isEnough = true;
                 targetDisc.setIsWillDead(true);
@@ -968,7 +964,7 @@ public class BattleMng : MonoBehaviour {
                 // configured colour weights. Index 6 (value 7 after the +1) marks a
                 // colour-changing plate and is not a colour itself.
                 int rateIndex = m_genDiscRatePool[Random.Range(0, m_genDiscRatePool.Count)];
-                if (rateIndex + 1 == 7)
+                if (rateIndex + 1 == (int) GameDeclare.EDiscAndBlockColor.e_change)
                 {
                     List<GameDeclare.EDiscAndBlockColor> tempList =
                         currentLevelCfg.getDiscColor(GameDeclare.EDiscAndBlockColor.e_none);
@@ -1007,34 +1003,34 @@ public class BattleMng : MonoBehaviour {
     /// <returns></returns>
     private Disc genDiscFunc(GameDeclare.EDiscAndBlockColor color, float hp, GameDeclare.EFoodType type, float speed,
         bool isChange) {
-        GameDeclare.EFoodGeneralAndBoss tempDisc = GameDeclare.EFoodGeneralAndBoss.e_none;
-        GameObject bt = null;
+        GameDeclare.EFoodGeneralAndBoss foodType = GameDeclare.EFoodGeneralAndBoss.e_none;
+        GameObject template = null;
         GameObject tarObj = null;
         Sprite discSprite = null;
         switch (type)
         {
             case GameDeclare.EFoodType.e_general:
-                bt = m_discTempList[(int) color - 1].gameObject;
+                template = m_discTempList[(int) color - 1].gameObject;
                 List<int> curList = PlayerData.getHavedCommonFoodList();
                 int choiceIndex = curList[Random.Range(0, curList.Count)];
                 discSprite = m_shuFoodSpriteList[choiceIndex];
-                tempDisc = (GameDeclare.EFoodGeneralAndBoss) (choiceIndex);
+                foodType = (GameDeclare.EFoodGeneralAndBoss) (choiceIndex);
                 break;
             case GameDeclare.EFoodType.e_boss:
-                bt = m_bossDiscTempList[(int) color - 1].gameObject;
+                template = m_bossDiscTempList[(int) color - 1].gameObject;
                 List<int> curBossList = PlayerData.getHavedBossFoodList();
                 int choiceBossIndex = curBossList[Random.Range(0, curBossList.Count)];
                 discSprite = m_shuBossFoodList[choiceBossIndex];
                 // Boss food values follow the seven general food values in the food enum, so the
                 // boss index is offset by 7.
-                tempDisc = (GameDeclare.EFoodGeneralAndBoss) (choiceBossIndex + 7);
+                foodType = (GameDeclare.EFoodGeneralAndBoss) (choiceBossIndex + 7);
                 break;
         }
 
-        tarObj = Instantiate(bt);
+        tarObj = Instantiate(template);
         tarObj.SetActive(true);
         Disc tempDiscCp = tarObj.GetComponent<Disc>();
-        tempDiscCp.att_foodType = tempDisc;
+        tempDiscCp.att_foodType = foodType;
         tarObj.name += m_genDiscCount.ToString();
         tempDiscCp.init(hp, color, speed, discSprite, (GameDeclare.ELevelType) type, isChange);
         tempDiscCp.transform.SetParent(this.transform);
@@ -1050,11 +1046,11 @@ public class BattleMng : MonoBehaviour {
             return;
         }
 
-        Disc discTemp = m_genDiscList[0];
+        Disc previousDisc = m_genDiscList[0];
         for (int k = 1; k < m_genDiscList.Count; k++)
         {
-            m_genDiscList[k].setforwardDisc(discTemp);
-            discTemp = m_genDiscList[k];
+            m_genDiscList[k].setforwardDisc(previousDisc);
+            previousDisc = m_genDiscList[k];
         }
     }
 

@@ -66,15 +66,15 @@ public class ColorBlock : Block
     {
         base.Update();
         m_failedTime -= Time.deltaTime;
-        float s = 1f;
+        float scale = 1f;
         if (m_failedTime > 0f)
         {
-            s = 0.8f;
+            scale = 0.8f;
         }
         else if (m_isTips)
         {
-            s = 1f + 0.15f * Mathf.Abs(Time.time * 2f % 2f - 1f);
+            scale = 1f + 0.15f * Mathf.Abs(Time.time * 2f % 2f - 1f);
         }
-        transform.localScale = m_baseScale * s;
+        transform.localScale = m_baseScale * scale;
     }
 }

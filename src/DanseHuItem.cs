@@ -28,9 +28,8 @@ public class DanseHuItem : ItemBlock
         // The effect is placed at the world origin, not at the tapped tile.
         dansehu.transform.position = Vector3.zero;
         dansehu.transform.localScale = Vector3.one;
-        AutoDead ad = dansehu.AddComponent<AutoDead>();
         // AutoDead removes the effect after 3 seconds, so nothing else has to destroy it.
-        ad.setLifeTime(3);
+        dansehu.AddComponent<AutoDead>().setLifeTime(3);
     }
 
     protected override void Update()
