@@ -44,17 +44,17 @@ public class DiscChangeTips : MonoBehaviour
                     m_image_bg.overrideSprite = m_sprites[(int)m_curColor - 1];
 
                     GameCfg.LevelCfg levelCfg = GameCfgInst.Instance.getCurrentLevelCfg();
-                    List<GameDeclare.EDiscAndBlockColor> colorRateList = levelCfg.getDiscColor(m_curColor);
+                    List<GameDeclare.EDiscAndBlockColor> nextColorList = levelCfg.getDiscColor(m_curColor);
                     // getDiscColor excludes the current colour, so the next colour always differs
                     // when more than one is allowed.
-                    m_nextColor = colorRateList[Random.Range(0, colorRateList.Count)];
+                    m_nextColor = nextColorList[Random.Range(0, nextColorList.Count)];
 
                     m_image_fg.fillAmount = 0;
                     m_image_fg.overrideSprite = m_sprites[(int)m_nextColor - 1];
 
                     m_owner.att_discColor = m_curColor;
-                    int value = System.Convert.ToInt32(m_curColor) - 1;//value index -1 = 代表 EDiscAndBlockColor 少了 EDiscAndBlockColor.e_none
-                    m_owner.att_discSpriteRenderer.sprite = BattleMng.Instance.m_changeDiscList[value];
+                    int spriteIndex = (int)m_curColor - 1;//spriteIndex -1 = 代表 EDiscAndBlockColor 少了 EDiscAndBlockColor.e_none
+                    m_owner.att_discSpriteRenderer.sprite = BattleMng.Instance.m_changeDiscList[spriteIndex];
                     Debug.Log("变色了！！！！  " + m_owner.att_discColor);
 
                     m_stage2_time = GameCfgInst.m_discChangeTime_stage2;
@@ -64,8 +64,7 @@ public class DiscChangeTips : MonoBehaviour
                     // Stage 1 fills the foreground from 0.3 to 1; for example, at half the stage
                     // time it shows 0.65.
                     float tPercent = (GameCfgInst.m_discChangeTime_stage1 - m_stage1_time) / GameCfgInst.m_discChangeTime_stage1;
-                    float tLerp = Mathf.Lerp(0.3f, 1.0f, tPercent);
-                    m_image_fg.fillAmount = tLerp;
+                    m_image_fg.fillAmount = Mathf.Lerp(0.3f, 1.0f, tPercent);
                 }
             }
 
@@ -84,8 +83,7 @@ public class DiscChangeTips : MonoBehaviour
                 else
                 {
                     float tPercent = (GameCfgInst.m_discChangeTime_stage2 - m_stage2_time) / GameCfgInst.m_discChangeTime_stage2;
-                    float tLerp = Mathf.Lerp(0, 0.3f, tPercent);
-                    m_image_fg.fillAmount = tLerp;
+                    m_image_fg.fillAmount = Mathf.Lerp(0, 0.3f, tPercent);
                 }
             }
         }
@@ -106,8 +104,8 @@ public class DiscChangeTips : MonoBehaviour
             m_image_bg.overrideSprite = m_sprites[(int)m_curColor - 1];
 
             GameCfg.LevelCfg levelCfg = GameCfgInst.Instance.getCurrentLevelCfg();
-            List<GameDeclare.EDiscAndBlockColor> colorRateList = levelCfg.getDiscColor(m_curColor);
-            m_nextColor = colorRateList[Random.Range(0, colorRateList.Count)];
+            List<GameDeclare.EDiscAndBlockColor> nextColorList = levelCfg.getDiscColor(m_curColor);
+            m_nextColor = nextColorList[Random.Range(0, nextColorList.Count)];
 
             m_image_fg.fillAmount = 0.3f;
             m_image_fg.overrideSprite = m_sprites[(int)m_nextColor - 1];

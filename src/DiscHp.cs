@@ -9,22 +9,22 @@ public class DiscHp : MonoBehaviour
     public SpriteRenderer[] m_spRenderers = new SpriteRenderer[3];
     public GameObject m_root;
     public Animator m_hpAnimator;
-    private float m_t;
+    private float m_moveTimeLeft;
 
     // Update is called once per frame
     void Update()
     {
         if (m_hpAnimator.enabled)
         {
-            if (m_t <= 0)
+            if (m_moveTimeLeft <= 0)
             {
-                m_t = 0;
+                m_moveTimeLeft = 0;
                 m_hpAnimator.Play("Idle", 0, 0);
                 m_hpAnimator.enabled = false;
             }
             else
             {
-                m_t -= Time.deltaTime;
+                m_moveTimeLeft -= Time.deltaTime;
             }
         }
     }
@@ -36,7 +36,7 @@ public class DiscHp : MonoBehaviour
         m_spRenderers[2].gameObject.SetActive(false);
 
         m_hpAnimator.enabled = false;
-        m_t = 0;
+        m_moveTimeLeft = 0;
     }
 
     public void show(int num)
@@ -52,8 +52,7 @@ public class DiscHp : MonoBehaviour
             if (num > 999)
             {
                 num = Mathf.Min((int)(num * 0.001f), 99);
-                string v_str = num.ToString();
-                char[] v_chars = v_str.ToCharArray();
+                char[] v_chars = num.ToString().ToCharArray();
                 int i = 0;
                 for (; i < v_chars.Length; i++)
                 {
@@ -81,8 +80,7 @@ public class DiscHp : MonoBehaviour
             }
             else
             {
-                string str = num.ToString();
-                char[] chars = str.ToCharArray();
+                char[] chars = num.ToString().ToCharArray();
                 int i = 0;
                 for (; i < chars.Length; i++)
                 {
@@ -110,7 +108,7 @@ public class DiscHp : MonoBehaviour
             // keep resetting it.
             if (!m_hpAnimator.enabled)
             {
-                m_t = GameCfgInst.m_discHpMoveTime;
+                m_moveTimeLeft = GameCfgInst.m_discHpMoveTime;
                 m_hpAnimator.enabled = true;
                 m_hpAnimator.Play("Move", 0, 0);
             }

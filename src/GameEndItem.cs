@@ -21,7 +21,7 @@ public class GameEndItem : MonoBehaviour
     public Text m_failAds_Text;    //失败广告
     public MultiLanText m_victoryAds_Text   ;    //胜利广告
 
-    private int m_num;       //本关卡剩余广告次数
+    private int m_failAdsLeft;       //本关卡剩余广告次数
     private int m_multiples; //胜利奖励倍数 从设定的倍数中产生
 
     private int m_levelCoinNum;
@@ -85,7 +85,7 @@ public class GameEndItem : MonoBehaviour
         {
             m_adsBtn.gameObject.SetActive(true);
         }
-        m_num = GameCfgInst.m_failAdsNum;
+        m_failAdsLeft = GameCfgInst.m_failAdsNum;
 
         m_multiples = 0;
 
@@ -138,8 +138,8 @@ public class GameEndItem : MonoBehaviour
         {
             int upReward = BattleLogic.Instance.att_curlevelCoin * m_multiples;
             m_rewardText.text = upReward.ToString();
-            int finalReward = (upReward - BattleLogic.Instance.att_curlevelCoin);
-            PlayerData.changeCoinCount(finalReward);
+            int extraReward = (upReward - BattleLogic.Instance.att_curlevelCoin);
+            PlayerData.changeCoinCount(extraReward);
             UIMng.Instance.att_lvUpUIPanel.setCoin();
             m_adsBtn.gameObject.SetActive(false);
         }
@@ -159,8 +159,8 @@ public class GameEndItem : MonoBehaviour
         {
             PlayerData.changeCoinCount(m_levelCoinNum);
             UIMng.Instance.att_lvUpUIPanel.setCoin();
-            m_num--;
-            if (m_num <= 0)
+            m_failAdsLeft--;
+            if (m_failAdsLeft <= 0)
             {
                 m_adsBtn.gameObject.SetActive(false);
             }

@@ -93,8 +93,8 @@ public class GameLogicalCenter : MonoBehaviour
 
     private void pauseParticle()
     {
-        ParticleSystem[] particargs = GameObject.FindObjectsOfType<ParticleSystem>();
-        foreach (ParticleSystem ps in particargs)
+        ParticleSystem[] particleSystems = GameObject.FindObjectsOfType<ParticleSystem>();
+        foreach (ParticleSystem ps in particleSystems)
         {
             // Passing true pauses child particle systems as well.
             ps.Pause(true);
@@ -103,12 +103,12 @@ public class GameLogicalCenter : MonoBehaviour
 
     private void continueParticle()
     {
-        ParticleSystem[] particargs = GameObject.FindObjectsOfType<ParticleSystem>();
-        if (particargs.Length == 0)
+        ParticleSystem[] particleSystems = GameObject.FindObjectsOfType<ParticleSystem>();
+        if (particleSystems.Length == 0)
         {
             return;
         }
-        foreach (ParticleSystem ps in particargs)
+        foreach (ParticleSystem ps in particleSystems)
         {
             ps.Play(true);
         }

@@ -139,11 +139,10 @@ public class HuashanItem : ItemBlock
 
     private void creatShanziEffect()
     {
-        GameObject qingjiu = GameObject.Instantiate(ItemMng.Instance.m_triggerHuashanPrefab);
-        qingjiu.transform.SetParent(ItemMng.Instance.getItemMngTran());
-        qingjiu.transform.position = this.transform.position + m_zPos;
-        qingjiu.transform.localScale = Vector3.one;
-        AutoDead ad = qingjiu.AddComponent<AutoDead>();
-        ad.setLifeTime(3);
+        GameObject effect = GameObject.Instantiate(ItemMng.Instance.m_triggerHuashanPrefab);
+        effect.transform.SetParent(ItemMng.Instance.getItemMngTran());
+        effect.transform.position = this.transform.position + m_zPos;
+        effect.transform.localScale = Vector3.one;
+        effect.AddComponent<AutoDead>().setLifeTime(3);
     }
 }

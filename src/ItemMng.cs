@@ -159,9 +159,8 @@ public class ItemMng : MonoBehaviour
     public IEnumerator shuangseyuItem(float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
-        List<EDiscAndBlockColor> totalColors = new List<EDiscAndBlockColor>();
         // A new list built from the level's colours, so the Remove below leaves the level alone.
-        totalColors = GameCfgInst.Instance.m_levelCfgList[PlayerData.GetCurrentLevel()].getCurrentBlockColor();
+        List<EDiscAndBlockColor> totalColors = GameCfgInst.Instance.m_levelCfgList[PlayerData.GetCurrentLevel()].getCurrentBlockColor();
         List<EDiscAndBlockColor> randomColors = new List<EDiscAndBlockColor>();
         // Needs at least two colors in the level; with fewer, the random index has no valid range
         // and the loop fails.
@@ -181,8 +180,7 @@ public class ItemMng : MonoBehaviour
         List<GameGrid> totalGrids = GameMap.Instance.getAllGrids();
         foreach (GameGrid gg in totalGrids)
         {
-            ColorBlock cb = null;
-            cb = gg.getOnSurfaceBlock() as ColorBlock;
+            ColorBlock cb = gg.getOnSurfaceBlock() as ColorBlock;
             if (cb != null)
             {
                 cb.setBlockColorRandom(randomColors);
@@ -326,9 +324,6 @@ public class ItemMng : MonoBehaviour
     /// </summary>
     private GameObject creatItemFunc(EItemType itemType, GameObject itemPrefab)
     {
-        int wc = GameMap.Instance.att_wc;
-        int hc = GameMap.Instance.att_hc;
-
         List<ColorBlock> cbl = BlockMng.Instance.getUsableColorBlock();
         if (cbl.Count == 0)
         {
@@ -339,8 +334,7 @@ public class ItemMng : MonoBehaviour
         // item.
         Block b = cbl[UnityEngine.Random.Range(0, cbl.Count)];
 
-        GameGrid gg = null;
-        gg = b.getTargetGrid();
+        GameGrid gg = b.getTargetGrid();
 
         GameObject go = GameObject.Instantiate(itemPrefab);
         go.transform.SetParent(this.transform);

@@ -21,9 +21,9 @@ public class LevelSelectPanel : MonoBehaviour
     {
         gameObject.SetActive(true);
 
-        GameDeclare.ESkinType currentst = PlayerData.GetCurrentSkinType();
+        GameDeclare.ESkinType currentSkin = PlayerData.GetCurrentSkinType();
         // Skin types start at 1, so the sprite list is indexed from skin value minus one.
-        m_bg.overrideSprite = m_bg_textures[(int)currentst - 1];
+        m_bg.overrideSprite = m_bg_textures[(int)currentSkin - 1];
 
         // Buttons are built only once; later unlocks go through setLevelSelBtn.
         if (!m_is_init)

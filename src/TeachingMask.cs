@@ -12,7 +12,7 @@ public class TeachingMask : MonoBehaviour
     public Canvas canvas;
 
     private Vector4 center;
-    private float diameter;
+    private float radius;
     private Material material;
 
     Vector3[] corners = new Vector3[4];
@@ -34,7 +34,7 @@ public class TeachingMask : MonoBehaviour
 
         // Half the diagonal between the bottom-left and top-right corners; for a 100x100 target
         // that is about 70.7.
-        diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2])) / 2;
+        radius = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2])) / 2;
         // Corner order is bottom-left, top-left, top-right, bottom-right, so corners 0, 1 and 3
         // give the midpoint.
         var centerx = corners[0].x + (corners[3].x - corners[0].x) / 2;
@@ -44,13 +44,13 @@ public class TeachingMask : MonoBehaviour
 
         Vector2 pos = Vector2.zero;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, centerTmp, canvas.GetComponent<Camera>(), out pos);
-        centerTmp = new Vector4(pos.x, pos.y, 0f, 0f);
+        centerTmp = new Vector3(pos.x, pos.y, 0f);
 
         // Writes to the Image's shared material, so every Image that uses it gets the change.
         material = GetComponent<Image>().material;
         material.SetVector("_Center", centerTmp);
         (canvas.transform as RectTransform).GetWorldCorners(corners);
-        material.SetFloat("_Silder", diameter);
+        material.SetFloat("_Silder", radius);
 
     }
     //将世界坐标转换成canvas坐标

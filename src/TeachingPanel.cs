@@ -48,9 +48,9 @@ public class TeachingPanel : MonoBehaviour
             return;
         }
 
-        foreach (var stage_ in m_teachingStageList)
+        foreach (var teachingStage in m_teachingStageList)
         {
-            stage_.gameObject.SetActive(false);
+            teachingStage.gameObject.SetActive(false);
         }
 
         m_stage = stage;
