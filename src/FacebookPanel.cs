@@ -39,10 +39,10 @@ public class FacebookPanel : MonoBehaviour
         AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_set);
         m_animator.Play("FacebookUI", 0, 0);
         // Waits one second for the closing animation before hiding the panel.
-        StartCoroutine(closeShopUI(1f));
+        StartCoroutine(hideAfter(1f));
     }
 
-    IEnumerator closeShopUI(float time)
+    IEnumerator hideAfter(float time)
     {
         yield return new WaitForSeconds(time);
         gameObject.SetActive(false);

@@ -30,7 +30,7 @@ public class GameFinishPanel : MonoBehaviour
     {
         m_coinText.text = BattleLogic.Instance.getfinalCoinCount().ToString();
         // The stored level is zero-based, so level 0 is shown as "1".
-        m_levelText.text = (BattleLogic.Instance.getfinalLevel() + 1).ToString(); ;
+        m_levelText.text = (BattleLogic.Instance.getfinalLevel() + 1).ToString();
 
         // Default to the usual result view; successFinish swaps in the all-right view afterwards.
         m_allRightObj.SetActive(false);

@@ -37,8 +37,8 @@ public class GamePausePanel : MonoBehaviour
     {
         // The unselect image is the "off" marker, so it is shown exactly when the stored state is
         // e_close.
-        m_effectSoundUnselectImg.enabled = PlayerData.getEffectSoundSetting() == GameDeclare.ESoundState.e_close ? true : false;
-        m_soundUnselectImg.enabled = PlayerData.getSoundSetting() == GameDeclare.ESoundState.e_close ? true : false;
+        m_effectSoundUnselectImg.enabled = PlayerData.getEffectSoundSetting() == GameDeclare.ESoundState.e_close;
+        m_soundUnselectImg.enabled = PlayerData.getSoundSetting() == GameDeclare.ESoundState.e_close;
 
         // Each call adds another set of listeners; calling initFunc more than once makes one click
         // run its handler several times.
@@ -87,10 +87,10 @@ public class GamePausePanel : MonoBehaviour
         m_animator.Play("close", 0, 0);
 
         // The 1.0 second wait is meant to cover the length of the "close" clip.
-        StartCoroutine(closeShopUI(1.0f));
+        StartCoroutine(hideAfter(1.0f));
     }
 
-    IEnumerator closeShopUI(float time)
+    IEnumerator hideAfter(float time)
     {
         yield return new WaitForSeconds(time);
 

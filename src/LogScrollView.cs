@@ -175,15 +175,14 @@ public class LogScrollView : MonoBehaviour
             if( !Input.GetMouseButton(0) )
             {
                 //移动到最下
-                float contentMaxY = m_viewportRectTran.rect.height;
-                float contentMinY = m_contentRectTran.rect.height;
-                float allLogMinY = allLogHeight;
-                if (contentMinY > contentMaxY)
+                float viewportHeight = m_viewportRectTran.rect.height;
+                float contentHeight = m_contentRectTran.rect.height;
+                if (contentHeight > viewportHeight)
                 {
                     // Works out the normalized scroll value that shows the bottom of the log. For
                     // example, with viewport 100, content 300 and log 300, pos = 1 and y = 0,
                     // which is the bottom.
-                    float pos = (allLogMinY - contentMaxY) / (contentMinY - contentMaxY);
+                    float pos = (allLogHeight - viewportHeight) / (contentHeight - viewportHeight);
                     Vector2 scrollPos = m_logScrollView.normalizedPosition;
                     scrollPos.y = 1 - pos;
                     m_logScrollView.normalizedPosition = scrollPos;

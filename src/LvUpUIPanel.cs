@@ -57,15 +57,15 @@ public class LvUpUIPanel : MonoBehaviour {
       // 6000 shows as "100:00".
       int minute = (int) (PlayerData.m_luckTime / 60);
       int second = (int) (PlayerData.m_luckTime % 60);
-      string time1 = minute.ToString ();
-      string time2 = second.ToString ();
+      string minuteText = minute.ToString ();
+      string secondText = second.ToString ();
       if (minute <= 9) {
-        time1 = "0" + time1;
+        minuteText = "0" + minuteText;
       }
       if (second <= 9) {
-        time2 = "0" + time2;
+        secondText = "0" + secondText;
       }
-      m_time.text = time1 + ":" + time2;
+      m_time.text = minuteText + ":" + secondText;
       if (!m_image_time.gameObject.activeSelf) {
         m_image_time.gameObject.SetActive (true);
       }
@@ -146,8 +146,8 @@ public class LvUpUIPanel : MonoBehaviour {
     // example, 12345 becomes "12.3K", and 2000 becomes "2K" because it has no decimal point.
     // Exactly 1000 shows in full.
     if (coin > 1000) {
-      float ch = coin / 1000f;
-      string tempStr = ch.ToString (System.Globalization.CultureInfo.InvariantCulture);
+      float thousands = coin / 1000f;
+      string tempStr = thousands.ToString (System.Globalization.CultureInfo.InvariantCulture);
       int index = tempStr.IndexOf (".");
       if (index < 0) {
         m_coinCountText.text = tempStr + "K";

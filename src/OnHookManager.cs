@@ -40,9 +40,9 @@ public class OnHookManager : MonoBehaviour
         {
             // The time is parsed with the current culture, the same culture used to write it in
             // OnDestroy.
-            DateTime userTime = System.Convert.ToDateTime(lastTime);
+            DateTime lastExitTime = System.Convert.ToDateTime(lastTime);
             DateTime now = System.DateTime.Now;
-            TimeSpan ts = now - userTime;
+            TimeSpan ts = now - lastExitTime;
 
             //离线时间少于最小时间，不进行挂机
             if (ts.TotalMinutes < m_minTime)
@@ -78,9 +78,9 @@ public class OnHookManager : MonoBehaviour
         //计算幸运刷新时间
         if (!string.IsNullOrEmpty(lastTime))
         {
-            DateTime userTime = System.Convert.ToDateTime(lastTime);
+            DateTime lastExitTime = System.Convert.ToDateTime(lastTime);
             DateTime now = System.DateTime.Now;
-            TimeSpan ts = now - userTime;
+            TimeSpan ts = now - lastExitTime;
             // Time spent offline is taken off the remaining lucky time, which never goes below
             // zero.
             float left = PlayerData.m_luckTime - (float)ts.TotalSeconds;

@@ -20,10 +20,10 @@ public class OurGameUI : MonoBehaviour
 		// Plays the close animation and deactivates after 1 s. Deactivating right away would cut
 		// the animation off.
 		this.m_animator.Play("close", 0, 0f);
-		base.StartCoroutine(this.closeShopUI(1f));
+		base.StartCoroutine(this.hideAfter(1f));
 	}
 
-	private IEnumerator closeShopUI(float time)
+	private IEnumerator hideAfter(float time)
 	{
 		yield return new WaitForSeconds(time);
 		base.gameObject.SetActive(false);

@@ -18,10 +18,6 @@ public class SettingUI : MonoBehaviour
     [SerializeField]
     private Animator m_animator;
 
-	public SettingUI()
-	{
-	}
-
 	/// <summary>
 	/// Syncs the toggle images to the saved sound, effect and language settings. Each pair is kept
 	/// mutually exclusive.
@@ -45,10 +41,10 @@ public class SettingUI : MonoBehaviour
 		AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_set);
 		this.m_animator.Play("close", 0, 0f);
 		// The 1 s wait lets the close animation finish before the object is deactivated.
-		base.StartCoroutine(this.closeShopUI(1f));
+		base.StartCoroutine(this.hideAfter(1f));
 	}
 
-	private IEnumerator closeShopUI(float time)
+	private IEnumerator hideAfter(float time)
 	{
         yield return new WaitForSeconds(time);
         base.gameObject.SetActive(false);

@@ -45,8 +45,7 @@ public class ShopBlockUpgardeUI : MonoBehaviour
         {
             // The top line shows the damage saved in PlayerData, while the gain below is worked
             // out from the config table, so the two can differ if the saved value drifts.
-            int num = PlayerData.GetBlockCurrentDmg(m_blockType);
-            setTopTextValue(m_blockType, num);
+            setTopTextValue(m_blockType, PlayerData.GetBlockCurrentDmg(m_blockType));
 
             // Shows the difference, not the total: with a list of 10, 15 and the player at level
             // 0, the bottom line reads "+5".
@@ -78,10 +77,10 @@ public class ShopBlockUpgardeUI : MonoBehaviour
     public void closeBtn()
     {
         m_animator.Play("close", 0, 0);
-        StartCoroutine(closeShopUI(1f));
+        StartCoroutine(hideAfter(1f));
     }
 
-    private IEnumerator closeShopUI(float time)
+    private IEnumerator hideAfter(float time)
     {
         yield return new WaitForSeconds(time);
         this.gameObject.SetActive(false);

@@ -99,10 +99,10 @@ public class ShopSkillUpgradeUI : MonoBehaviour
     public void closeBtn()
     {
         m_animator.Play("close", 0, 0);
-        StartCoroutine(closeShopUI(1f));
+        StartCoroutine(hideAfter(1f));
     }
 
-    private IEnumerator closeShopUI(float time)
+    private IEnumerator hideAfter(float time)
     {
         yield return new WaitForSeconds(time);
         this.gameObject.SetActive(false);
