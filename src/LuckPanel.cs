@@ -159,7 +159,7 @@ public class LuckPanel : MonoBehaviour
 
 	public void goLuck()
 	{
-		Ads.OpenIncentivizedVideoAds(new Action(this._goLuckComplete), new Action(this._goLuckInComplete));
+		Ads.OpenIncentivizedVideoAds(this._goLuckComplete, this._goLuckInComplete);
 	}
 
 	/// <summary>

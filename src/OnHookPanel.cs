@@ -54,7 +54,7 @@ public class OnHookPanel : MonoBehaviour
 	public void adsBtnOnClick()
 	{
 		AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_set);
-		Ads.OpenIncentivizedVideoAds(new Action(this.adsCompleted), new Action(this.adsInCompleted));
+		Ads.OpenIncentivizedVideoAds(this.adsCompleted, this.adsInCompleted);
 	}
 
 	public void getBtnOnClick()

@@ -40,13 +40,7 @@ public class ShopCoinItem : MonoBehaviour
 
 	private void buyBtnOnClick()
 	{
-		Debug.Log(string.Concat(new object[]
-		{
-			"点击了购买金币！售价: ",
-			this.m_price,
-			"  可获得金币: ",
-			this.m_coin
-		}));
+		Debug.Log("点击了购买金币！售价: " + this.m_price + "  可获得金币: " + this.m_coin);
 		// Purchasing is keyed by m_index, so the config order must match the product order.
 		PurchasingFunc.BuyProduct(this.m_index);
 	}

@@ -17,8 +17,8 @@ public class ShopDiscItem : ShopGoodsItem
 			this.m_usedBtn.enabled = false;
 		}
 		// m_index maps directly onto EDiscSkin.
-		EDiscSkin index = (EDiscSkin)this.m_index;
-		GameDeclare.ESkipGoodsState discState = PlayerData.getDiscState(index);
+		EDiscSkin discSkin = (EDiscSkin)this.m_index;
+		GameDeclare.ESkipGoodsState discState = PlayerData.getDiscState(discSkin);
 		// _setState returns true for the item in use, which then becomes the current one.
 		if (this._setState(discState))
 		{
@@ -46,8 +46,8 @@ public class ShopDiscItem : ShopGoodsItem
 		if (remain <= 0)
 		{
 			base.buy();
-			EDiscSkin index = (EDiscSkin)this.m_index;
-			PlayerData.setDiscState(index, GameDeclare.ESkipGoodsState.e_own);
+			EDiscSkin discSkin = (EDiscSkin)this.m_index;
+			PlayerData.setDiscState(discSkin, GameDeclare.ESkipGoodsState.e_own);
 			if (this.m_access_type == EnumGoodsAccess.e_ga_coin)
 			{
 				PlayerData.changeCoinCount(-this.m_price);
@@ -70,13 +70,13 @@ public class ShopDiscItem : ShopGoodsItem
 	{
 		if (this.m_access_type == EnumGoodsAccess.e_ga_ads)
 		{
-			Ads.OpenIncentivizedVideoAds(new Action(this.adsCompleted), new Action(this.adsInCompleted));
+			Ads.OpenIncentivizedVideoAds(this.adsCompleted, this.adsInCompleted);
 		}
 		else
 		{
 			base.buy();
-			EDiscSkin index = (EDiscSkin)this.m_index;
-			PlayerData.setDiscState(index, GameDeclare.ESkipGoodsState.e_own);
+			EDiscSkin discSkin = (EDiscSkin)this.m_index;
+			PlayerData.setDiscState(discSkin, GameDeclare.ESkipGoodsState.e_own);
 			if (this.m_access_type == EnumGoodsAccess.e_ga_coin)
 			{
 				PlayerData.changeCoinCount(-this.m_price);
@@ -96,13 +96,13 @@ public class ShopDiscItem : ShopGoodsItem
 	public override void use()
 	{
 		base.use();
-		EDiscSkin index = (EDiscSkin)this.m_index;
-		PlayerData.setDiscState(index, GameDeclare.ESkipGoodsState.e_used);
-		EDiscSkin index2 = (EDiscSkin)ShopUIPanel.Instance.att_curShopDiscItem.m_index;
-		PlayerData.setDiscState(index2, GameDeclare.ESkipGoodsState.e_own);
+		EDiscSkin discSkin = (EDiscSkin)this.m_index;
+		PlayerData.setDiscState(discSkin, GameDeclare.ESkipGoodsState.e_used);
+		EDiscSkin oldDiscSkin = (EDiscSkin)ShopUIPanel.Instance.att_curShopDiscItem.m_index;
+		PlayerData.setDiscState(oldDiscSkin, GameDeclare.ESkipGoodsState.e_own);
 		ShopUIPanel.Instance.att_curShopDiscItem.m_useBtn.gameObject.SetActive(true);
 		ShopUIPanel.Instance.att_curShopDiscItem.m_usedBtn.gameObject.SetActive(false);
 		ShopUIPanel.Instance.att_curShopDiscItem = this;
-		PlayerData.setCurDiscSkin(index);
+		PlayerData.setCurDiscSkin(discSkin);
 	}
 }

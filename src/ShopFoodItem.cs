@@ -17,8 +17,8 @@ public class ShopFoodItem : ShopGoodsItem
 			this.m_usedBtn.enabled = true;
 		}
 		// Food enum values start at 1, so m_index 0 maps to value 1.
-		GameDeclare.EFoodGeneralAndBoss index = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
-		GameDeclare.ESkipGoodsState foodState = PlayerData.getFoodState(index);
+		GameDeclare.EFoodGeneralAndBoss foodType = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
+		GameDeclare.ESkipGoodsState foodState = PlayerData.getFoodState(foodType);
 		this._setState(foodState);
 	}
 
@@ -41,8 +41,8 @@ public class ShopFoodItem : ShopGoodsItem
 		if (remain <= 0)
 		{
 			base.buy();
-			GameDeclare.EFoodGeneralAndBoss index = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
-			PlayerData.setFoodState(index, GameDeclare.ESkipGoodsState.e_own);
+			GameDeclare.EFoodGeneralAndBoss foodType = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
+			PlayerData.setFoodState(foodType, GameDeclare.ESkipGoodsState.e_own);
 			if (this.m_access_type == EnumGoodsAccess.e_ga_coin)
 			{
 				PlayerData.changeCoinCount(-this.m_price);
@@ -65,13 +65,13 @@ public class ShopFoodItem : ShopGoodsItem
 	{
 		if (this.m_access_type == EnumGoodsAccess.e_ga_ads)
 		{
-			Ads.OpenIncentivizedVideoAds(new Action(this.adsCompleted), new Action(this.adsInCompleted));
+			Ads.OpenIncentivizedVideoAds(this.adsCompleted, this.adsInCompleted);
 		}
 		else
 		{
 			base.buy();
-			GameDeclare.EFoodGeneralAndBoss index = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
-			PlayerData.setFoodState(index, GameDeclare.ESkipGoodsState.e_own);
+			GameDeclare.EFoodGeneralAndBoss foodType = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
+			PlayerData.setFoodState(foodType, GameDeclare.ESkipGoodsState.e_own);
 			if (this.m_access_type == EnumGoodsAccess.e_ga_coin)
 			{
 				PlayerData.changeCoinCount(-this.m_price);
@@ -88,8 +88,8 @@ public class ShopFoodItem : ShopGoodsItem
 	public override void use()
 	{
 		base.use();
-		GameDeclare.EFoodGeneralAndBoss index = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
-		PlayerData.setFoodState(index, GameDeclare.ESkipGoodsState.e_used);
+		GameDeclare.EFoodGeneralAndBoss foodType = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
+		PlayerData.setFoodState(foodType, GameDeclare.ESkipGoodsState.e_used);
 	}
 
 	/// <summary>
@@ -102,7 +102,7 @@ public class ShopFoodItem : ShopGoodsItem
 			return;
 		}
 		base.used();
-		GameDeclare.EFoodGeneralAndBoss index = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
-		PlayerData.setFoodState(index, GameDeclare.ESkipGoodsState.e_own);
+		GameDeclare.EFoodGeneralAndBoss foodType = (GameDeclare.EFoodGeneralAndBoss)(this.m_index + 1);
+		PlayerData.setFoodState(foodType, GameDeclare.ESkipGoodsState.e_own);
 	}
 }

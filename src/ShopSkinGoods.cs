@@ -88,9 +88,7 @@ public class ShopSkinGoods : MonoBehaviour
     /// </summary>
     public void toggleValue()
     {
-        bool isOn = m_toggle.isOn;
-
-        if (isOn)
+        if (m_toggle.isOn)
         {
             switch (m_goodsState)
             {

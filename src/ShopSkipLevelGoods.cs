@@ -35,7 +35,6 @@ public class ShopSkipLevelGoods : MonoBehaviour
         // slot 0 belongs to e_none.
         m_costValue = GameCfgInst.Instance.m_shopGoodsCfg.m_skipLevelCostList[(int)m_skipType];
         m_coinCostText.text = m_costValue.ToString();
-        List<string> ret = new List<string>();
         m_goodsState = PlayerData.GetSkipLevelType(m_skipType);
         switch (m_goodsState)
         {
@@ -90,9 +89,7 @@ public class ShopSkipLevelGoods : MonoBehaviour
     }
     public void toggleValue()
     {
-        bool isOn = m_toggle.isOn;
-
-        if (isOn)
+        if (m_toggle.isOn)
         {
             switch (m_goodsState)
             {

@@ -126,14 +126,14 @@ public class ShopGoodsItem : MonoBehaviour
                 m_buyBtn.gameObject.SetActive(true);
                 m_useBtn.gameObject.SetActive(false);
                 m_usedBtn.gameObject.SetActive(false);
-                bool flag = true;
+                bool canBuy = true;
                 switch (m_access_type)
                 {
                     case GameCfg.EnumGoodsAccess.e_ga_coin:
                         int coin = PlayerData.getPlayerCoin();
                         // Affordability is checked only when the state is drawn. The buy path
                         // shown here subtracts the price without checking it again.
-                        flag = (coin >= m_price);
+                        canBuy = (coin >= m_price);
                         break;
                     case GameCfg.EnumGoodsAccess.e_ga_ads:
                         break;
@@ -141,17 +141,17 @@ public class ShopGoodsItem : MonoBehaviour
                         // The stored value is offset by one, so an unset key (-1) counts as level
                         // 0. Goods with a price of 0 or less are then unlocked from the start.
                         int unlockLevel = PlayerPrefs.GetInt("UnlockLevel", -1) + 1;
-                        flag = (unlockLevel >= m_price);
+                        canBuy = (unlockLevel >= m_price);
                         break;
                     case GameCfg.EnumGoodsAccess.e_ga_default:
                     case GameCfg.EnumGoodsAccess.e_ga_signin:
                     case GameCfg.EnumGoodsAccess.e_ga_luck:
                         // These access types can never be bought from the shop, so the button
                         // stays disabled.
-                        flag = false;
+                        canBuy = false;
                         break;
                 }
-                if (flag)
+                if (canBuy)
                 {
                     // Disabling the Button component blocks clicks while the button stays visible
                     // with the "no buy" sprite.
@@ -299,8 +299,8 @@ public class ShopRoleItem : ShopGoodsItem
         PlayerData.SetCharacterState(characterType, GameDeclare.ESkipGoodsState.e_used);
         // The previously equipped item goes back to owned after this one is marked used. Order
         // matters: when it is this same item, the second call overwrites e_used with e_own.
-        GameDeclare.ECharacterType characterType_2 = (GameDeclare.ECharacterType)(ShopUIPanel.Instance.att_curShopRoleItem.m_index + 1);
-        PlayerData.SetCharacterState(characterType_2, GameDeclare.ESkipGoodsState.e_own);
+        GameDeclare.ECharacterType oldCharacterType = (GameDeclare.ECharacterType)(ShopUIPanel.Instance.att_curShopRoleItem.m_index + 1);
+        PlayerData.SetCharacterState(oldCharacterType, GameDeclare.ESkipGoodsState.e_own);
 
         ShopUIPanel.Instance.att_curShopRoleItem.m_useBtn.gameObject.SetActive(true);
         ShopUIPanel.Instance.att_curShopRoleItem.m_usedBtn.gameObject.SetActive(false);
@@ -400,8 +400,8 @@ public class ShopSceneItem : ShopGoodsItem
         PlayerData.SetSkinState(skinType, GameDeclare.ESkipGoodsState.e_used);
         // The old skin is reset to owned after the new one is marked used. If both are the same
         // skin, it ends up as owned.
-        GameDeclare.ESkinType skinType_2 = (GameDeclare.ESkinType)(ShopUIPanel.Instance.att_curShopSceneItem.m_index + 1);
-        PlayerData.SetSkinState(skinType_2, GameDeclare.ESkipGoodsState.e_own);
+        GameDeclare.ESkinType oldSkinType = (GameDeclare.ESkinType)(ShopUIPanel.Instance.att_curShopSceneItem.m_index + 1);
+        PlayerData.SetSkinState(oldSkinType, GameDeclare.ESkipGoodsState.e_own);
 
         ShopUIPanel.Instance.att_curShopSceneItem.m_useBtn.gameObject.SetActive(true);
         ShopUIPanel.Instance.att_curShopSceneItem.m_usedBtn.gameObject.SetActive(false);
@@ -427,10 +427,10 @@ public class ShopToggle : MonoBehaviour
 
     }
 
-    public void init(int index, bool b)
+    public void init(int index, bool isSelected)
     {
         m_index = index;
-        m_is_selected = b;
+        m_is_selected = isSelected;
         m_toggle.isOn = m_is_selected;
         if (m_is_selected)
         {
@@ -810,15 +810,15 @@ public class ShopUIPanel : MonoBehaviour
         {
             case 0:
                 // The coin tab shows the largest configured rebate, or 0% if the list is empty.
-                float rebates = 0;
+                float maxRebate = 0;
                 for (int i = 0; i < GameCfgInst.Instance.m_shopGoodsCfg.m_purchaseRebates.Count; i++)
                 {
-                    if (GameCfgInst.Instance.m_shopGoodsCfg.m_purchaseRebates[i] > rebates)
+                    if (GameCfgInst.Instance.m_shopGoodsCfg.m_purchaseRebates[i] > maxRebate)
                     {
-                        rebates = GameCfgInst.Instance.m_shopGoodsCfg.m_purchaseRebates[i];
+                        maxRebate = GameCfgInst.Instance.m_shopGoodsCfg.m_purchaseRebates[i];
                     }
                 }
-                m_DesNumText.text = rebates + "%";
+                m_DesNumText.text = maxRebate + "%";
                 break;
             case 1:
                 float addNum = 0;
