@@ -6,9 +6,6 @@ using UnityEngine.UI;
 /// 本脚本挂载到强化界面的方块
 /// </summary>
 public class LvUpBlock : MonoBehaviour {
-  /// <summary>
-  /// Comments sit above the numbered lines below; the first one introduces the whole of LvUpBlock.
-  /// </summary>
   public GameDeclare.EDiscAndBlockColor m_blockType; //该方块类型
   public Text m_lvText; //等级
   public Text m_costText; //升级消耗

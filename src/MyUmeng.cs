@@ -37,8 +37,6 @@ public static class MyUmeng {
   /// </summary>
   /// <param name="level">当前所处的关卡</param>
   public static void Analytics_StartLvel (string level) {
-    // The names keep their existing spelling. The manager's methods do not share exactly the same
-    // names.
     MyUmengMng.Instance.AnalyticsStartLvel (level);
   }
 

@@ -98,8 +98,8 @@ public class SignInGetPanel : MonoBehaviour
 		SignInProperty signInProperty = GameCfgInst.Instance.m_signInPropertyList[signIndex];
 		if (signIndex == 6)
 		{
-			// On the first day-7 claim, the roles branch is skipped and only props or coins are
-			// shown.
+			// Once the first seven-day round is done, a day-7 claim skips the roles branch and shows
+			// only props or coins.
 			if (PlayerData.m_first_seven)
 			{
 				if (signInProperty.m_items.Count > 0)

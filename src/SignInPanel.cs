@@ -28,7 +28,7 @@ public class SignInPanel : MonoBehaviour
 				this.m_signInItemList[i].init(GameCfgInst.Instance.m_signInPropertyList[i]);
 			}
 		}
-		// The first week shows cell 7 for day 7, and later weeks show cell 6.
+		// The first week shows cell 6 for day 7, and later weeks show cell 7.
 		if (PlayerData.m_first_seven)
 		{
 			this.m_signInItemList[7].gameObject.SetActive(true);

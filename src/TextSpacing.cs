@@ -24,9 +24,6 @@ public class TextSpacing : BaseMeshEffect
         //get all vertices
         List<UIVertex> verts = new List<UIVertex>();
         vh.GetUIVertexStream(verts);
-        // This is the index count. With 6 indices per quad it equals the length of the vertex
-        // stream.
-        int currentVertCount = vh.currentIndexCount;
 
         //split the text rows to lines and create them
         //be carefull that the last character in a text doesn't 

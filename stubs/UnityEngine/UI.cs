@@ -123,7 +123,6 @@ namespace UnityEngine.UI
     {
         readonly List<UIVertex> m_verts = new();
         public int currentVertCount => m_verts.Count;
-        public int currentIndexCount => m_verts.Count / 4 * 6;
         public void SetUIVertex(UIVertex vertex, int i) => m_verts[i] = vertex;
         public void GetUIVertexStream(List<UIVertex> stream)
         {
