@@ -98,7 +98,7 @@ public class DataRuleTests
     }
 
     [Fact]
-    public void ConfigHoldsTheCountsTheCodeRelieson()
+    public void ConfigHoldsTheCountsTheCodeReliesOn()
     {
         TestGame.Start();
         GameCfgInst c = GameCfgInst.Instance;

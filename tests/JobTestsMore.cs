@@ -10,7 +10,7 @@ using UnityEngine.Analytics;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13 to 23 of JOBS.md, one test each.
+// The game's other jobs, from coin packs to analytics, one test each.
 public class JobTestsMore
 {
     static Transform UI(string path) { return UIMng.Instance.transform.Find(path); }

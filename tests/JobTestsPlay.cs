@@ -5,11 +5,11 @@ using GameDeclare;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 12 of JOBS.md, one test each, played through the host's commands.
+// The game's jobs from the start to the shop, one test each, played through the host's commands.
 public class JobTestsPlay
 {
     const string Play = "call Canvas/m_mainPanel playGameBtn";
-    const string Win0 = "Canvas/m_gameEndPanel/m_victoryPanel_noads/";
+    const string WinNoAds = "Canvas/m_gameEndPanel/m_victoryPanel_noads/";
     static bool On(string path) { return UIMng.Instance.transform.Find(path).gameObject.activeInHierarchy; }
 
     // A new player past the tutorial with `cleared` levels cleared, sign-in closed, on the main screen.
@@ -130,8 +130,8 @@ public class JobTestsPlay
         string s = TestGame.Show();
         Assert.Contains("m_victoryPanel_noads/m_levelNumText: 1", s);
         Assert.Contains("m_victoryPanel_noads/m_rewardText: 15", s);
-        foreach (string b in new[] { "home", "again", "sel" }) Assert.Contains(Win0 + "m_" + b + "Btn", s);
-        TestGame.Do("click " + Win0 + "m_nextBtn");
+        foreach (string b in new[] { "home", "again", "sel" }) Assert.Contains(WinNoAds + "m_" + b + "Btn", s);
+        TestGame.Do("click " + WinNoAds + "m_nextBtn");
         Assert.False(On("m_gameEndPanel"));
         Assert.Contains("BattleLogic/m_waveText: 2", TestGame.Show());
         Assert.Equal(1, PlayerData.GetCurrentLevel());
@@ -187,7 +187,7 @@ public class JobTestsPlay
         Win();
         TestGame.Do("click Canvas/m_lvUpUIPanel/m_toggleList1");
         TestGame.Do("click Canvas/m_lvUpUIPanel/m_scrollRectList1/Content/m_lvUpItemList3/m_useBtn");   // single colour
-        TestGame.Do("click " + Win0 + "m_nextBtn");
+        TestGame.Do("click " + WinNoAds + "m_nextBtn");
         Assert.Equal(1, PlayerData.GetItemCount(EItemType.e_dansehuli));
         TestGame.Do("wait 16.5");
         int n = 0;

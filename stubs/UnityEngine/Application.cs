@@ -59,7 +59,7 @@ namespace UnityEngine
         static Store s_store;
         static string s_file;
 
-        static Store D
+        static Store Loaded
         {
             get
             {
@@ -73,15 +73,15 @@ namespace UnityEngine
             }
         }
         internal static void Unload() => s_store = null;
-        static Store Del(string key) { var d = D; d.Ints.Remove(key); d.Floats.Remove(key); d.Strings.Remove(key); return d; }
+        static Store Del(string key) { var d = Loaded; d.Ints.Remove(key); d.Floats.Remove(key); d.Strings.Remove(key); return d; }
 
-        public static int GetInt(string key, int defaultValue = 0) => D.Ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => D.Floats.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => D.Strings.TryGetValue(key, out var v) ? v : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => Loaded.Ints.TryGetValue(key, out var v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Loaded.Floats.TryGetValue(key, out var v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Loaded.Strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Del(key).Ints[key] = value;
         public static void SetFloat(string key, float value) => Del(key).Floats[key] = value;
         public static void SetString(string key, string value) => Del(key).Strings[key] = value;
-        public static void Save() { var d = D; File.WriteAllText(s_file, JsonSerializer.Serialize(d, s_opts)); }
+        public static void Save() { var d = Loaded; File.WriteAllText(s_file, JsonSerializer.Serialize(d, s_opts)); }
     }
 
     public static class Time
