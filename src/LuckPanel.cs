@@ -127,7 +127,7 @@ public class LuckPanel : MonoBehaviour
 		this.m_animator.enabled = true;
 		this.m_animator.Play("Luck", 0, 0f);
 		AudioMng.Instance.playClipOnceEffectTime(GameDeclare.EAudioClip.e_luck_action, duration);
-		TimerManager.Instance.AddTimer(duration, false, 0, new Timer.TimerAction(delegate(object[] param)
+		TimerManager.Instance.AddTimer(duration, false, 0, delegate(object[] param)
 		{
 			AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_luck_stop);
 			this.m_animator.enabled = false;
@@ -149,7 +149,7 @@ public class LuckPanel : MonoBehaviour
 					slot = 0;
 				}
 			}
-		}), new object[0]);
+		}, new object[0]);
 	}
 
 	private void _goLuckInComplete()
@@ -199,9 +199,9 @@ public class LuckPanel : MonoBehaviour
 		}
 		// Sets the draw cooldown to 900 seconds after any prize.
 		PlayerData.m_luckTime = 900f;
-		TimerManager.Instance.AddTimer(1.5f, false, 0, new Timer.TimerAction(delegate(object[] param)
+		TimerManager.Instance.AddTimer(1.5f, false, 0, delegate(object[] param)
 		{
 			UIMng.Instance.openLuckGetPanel(pro);
-		}), new object[0]);
+		}, new object[0]);
 	}
 }
